@@ -1,0 +1,47 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class RandomObjectSpawner : MonoBehaviour
+{
+    public Transform objectsparent;
+    public List<Transform> objects;
+    int delay;
+
+    private void OnEnable()
+    {
+        foreach (Transform transform in objectsparent)
+        {
+            objects.Add(transform);
+        }
+        Randomise();
+    }
+
+    public void Randomise()
+    {
+        foreach (Transform transform in objects)
+        {
+            int rnd = Random.Range(0, 2);
+            if (rnd == 0)
+            {
+                transform.gameObject.SetActive(false);
+            }
+            else
+            {
+                transform.gameObject.SetActive(true);
+            }
+        }
+    }
+
+    private void OnTriggerEnter(Collider other)
+    {
+        if (other.tag == "Player")
+        {
+            delay--;
+            if (delay <= 0)
+            {
+                delay = 1;
+                Randomise();
+            }
+        }
+    }
+}

@@ -1,0 +1,49 @@
+using System;
+using UnityEngine;
+
+public class ProjectileSpawner : MonoBehaviour
+{
+    public GameObject projectile;
+    public Transform[] points;
+    public bool spamatstart;
+    private int startprojlefttospawn;
+
+    public float interval = 10;
+    private float delay;
+    private void Start()
+    {
+        if (spamatstart)
+        {
+            startprojlefttospawn = UnityEngine.Random.Range(10, 20);
+        }
+    }
+    private void Update()
+    {
+        if (delay > 0)
+        {
+            delay -= 1 * Time.deltaTime;
+            return;
+        }
+        if (delay <= 0)
+        {
+            if (startprojlefttospawn == 0)
+            {
+                delay = interval;
+            }
+            else if (startprojlefttospawn > 0)
+            {
+                delay = 0.1f;
+                startprojlefttospawn--;
+            }
+            SpawnObject();
+        }
+    }
+    private void SpawnObject()
+    {
+        GameObject obj = Instantiate(projectile, points[UnityEngine.Random.Range(0, points.Length)].position, points[UnityEngine.Random.Range(0, points.Length)].rotation);
+        if (!obj.activeSelf)
+        {
+            obj.SetActive(true);
+        }
+    }
+}
