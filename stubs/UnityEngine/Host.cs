@@ -176,6 +176,7 @@ namespace UnityEngine
 			if (pendingScene >= 0)
 			{
 				int index = pendingScene;
+				inFrame = false; // the new scene's objects wake when the next frame begins
 				LoadScene(index);
 			}
 		}
