@@ -45,7 +45,7 @@ public class SubtitleManager : MonoBehaviour
 	{
 		for (int i = texts.Count - 1; i >= 0; i--)
 		{
-			if (texts[i][lines[i]] == text)
+			if (texts[i][0] == text)
 			{
 				Remove(i);
 			}
