@@ -30,7 +30,7 @@ namespace UnityEngine
 		internal static Dictionary<string, float> axes = new Dictionary<string, float>();
 
 		public static float GetAxis(string axisName) { return axes.TryGetValue(axisName, out float v) ? v : 0; }
-		public static float GetAxisRaw(string axisName) { return Math.Sign(GetAxis(axisName)); }
+		public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
 		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
