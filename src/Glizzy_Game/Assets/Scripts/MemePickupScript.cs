@@ -111,7 +111,7 @@ public class MemePickupScript : MonoBehaviour
             {
                 respawndelay -= 1 * Time.deltaTime;
             }
-            else if (respawndelay <= 0f & Vector3.Distance(player.position, transform.position) > 100f & gc.angry)
+            else if (respawndelay <= 0f & Vector3.Distance(player.position, new Vector3(memepos.position.x, 5f, memepos.position.z)) > 100f & gc.angry)
             {
                 endlesscollect = false;
                 memepos.position = new Vector3(memepos.position.x, 5f, memepos.position.z);
