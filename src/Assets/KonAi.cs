@@ -14,7 +14,7 @@ public class KonAi : MonoBehaviour
     public bool groundinginprogress;
     private bool caught;
     public GameObject barrier;
-    public int[] detentontime = new int[4] {16, 21, 26, 41};
+    public int[] detentontime = new int[6] {16, 16, 21, 26, 41, 1000000};
     public int groundings;
     public AudioClip[] numberlines;
     private bool tlaking;
