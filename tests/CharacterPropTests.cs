@@ -63,6 +63,11 @@ public class CharacterPropTests
 		Host.Run(2);
 		Assert.True(gc.bom.timesup);
 		Assert.InRange(gc.points, -15, -5);
+		gc.Win();
+		Host.Run(10);
+		int left = gc.points;
+		Host.Run(2);
+		Assert.Equal(left, gc.points);
 		Assert.Empty(Host.exceptions);
 	}
 

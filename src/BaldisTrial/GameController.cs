@@ -785,6 +785,7 @@ public class GameController : MonoBehaviour
 		}
 		RenderSettings.fogColor = new Color32(132, 132, 132, 255);
 		canpause = false;
+		gamebeaten = true;
 		ps.speed = 0;
 		ps.sprintSpeed = 0;
 		ps.slowSpeed = 0;
