@@ -70,7 +70,7 @@ public class PurplyAiOld : MonoBehaviour
 
     private void OnTriggerEnter(Collider other)
     {
-        if (other.name == "Player" && !waiting && !waitingforcollection && !(delay > 0f))
+        if (other.name == "Player" && !waiting && !waitingforcollection && !(delay > 0f) && !angry)
         {
             waiting = true;
             Instantiate(page, transform.position, transform.rotation).SetActive(value: true);
