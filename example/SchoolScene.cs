@@ -431,7 +431,7 @@ public static class SchoolScene
 		return a;
 	}
 
-	static GameObject Obj(string name, GameObject parent = null, float x = 0, float z = 0, bool active = true)
+	public static GameObject Obj(string name, GameObject parent = null, float x = 0, float z = 0, bool active = true)
 	{
 		GameObject go = new GameObject(name);
 		if (parent != null) go.transform.SetParent(parent.transform);

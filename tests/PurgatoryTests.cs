@@ -3,6 +3,7 @@ using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.UI;
 using Xunit;
+using static SchoolScene;
 
 // The purgatory route (J26) and the Delete boss (J27) in the story school, wired as their scenes hold them.
 public class PurgatoryTests
@@ -12,15 +13,6 @@ public class PurgatoryTests
 	static DeletePhase2Ai d2;
 	static ProjectileHolder ph;
 	static PlayerHealthController hp;
-
-	static GameObject Obj(string n, GameObject parent = null, float x = 0, float z = 0, bool on = true)
-	{
-		GameObject go = new GameObject(n);
-		if (parent != null) go.transform.SetParent(parent.transform);
-		go.transform.localPosition = new Vector3(x, 0, z);
-		go.SetActive(on);
-		return go;
-	}
 
 	static GameObject Trig(string n, GameObject parent, float x, float z, float size, bool on = true, string tag = "Untagged")
 	{
