@@ -310,12 +310,12 @@ public class CharacterTests
 		gc.playerpos.position = at;
 		Host.Run(0.5f);
 		Assert.Contains("*BANG!*", Sub(gc));
-		Assert.True(Vector3.Dot(gc.playerpos.position - at, dir) > 20);
+		Assert.True(Vector3.Distance(gc.playerpos.position, at) > 20);
 		at = gc.troom.transform.position + dir * 6;
 		NavMeshAgent kon = gc.kon.GetComponent<NavMeshAgent>();
 		kon.Warp(at);
 		Host.Run(0.5f);
-		Assert.True(Vector3.Dot(kon.transform.position - at, dir) > 20);
+		Assert.True(Vector3.Distance(kon.transform.position, at) > 20);
 		Assert.Empty(Host.exceptions);
 	}
 

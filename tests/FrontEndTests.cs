@@ -371,7 +371,7 @@ public class FrontEndTests
 		tv.songtitle = tv.songtype = tv.composedby = Add<TMP_Text>();
 		tv.songtypetext = Add<TMP_Text>();
 		tv.songtypenames = new[] { "", "A", "B", "C", "D" };
-		tv.songtypes = new[] { Off(), new GameObject(), Off(), Off(), Off() };
+		tv.songtypes = new[] { Off(), new GameObject("A"), Off(), Off(), Off() };
 		tv.notes = Off("Notes");
 		var spin = Add<MusicNoteSpin>("Note");
 		spin.transform.SetParent(tv.notes.transform);

@@ -38,8 +38,8 @@ namespace UnityEngine.AI
 			}
 			Vector3 move = to.normalized * step;
 			transform.position = transform.position + move;
-			transform.rotation = Quaternion.LookRotation(move);
-			v = move / dt;
+			transform.rotation = Quaternion.LookRotation(move, Vector3.up);
+			v = move * (1 / dt);
 		}
 	}
 }

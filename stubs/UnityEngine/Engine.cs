@@ -109,7 +109,6 @@ namespace UnityEngine
 		public float pitch { get; set; } = 1;
 		public float volume { get; set; } = 1;
 		public bool isPlaying { get { return playing && !paused && !(clip is null) && (loop || elapsed < clip.length); } }
-		public float time { get { return elapsed; } }
 
 		public void Play() { if (clip is null) return; playing = true; paused = false; elapsed = 0; }
 		public void Stop() { playing = false; paused = false; elapsed = 0; }

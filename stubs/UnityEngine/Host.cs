@@ -115,7 +115,7 @@ namespace UnityEngine
 			foreach (GameObject g in new List<GameObject>(scene))
 				foreach (Component c in g.components.ToArray())
 				{
-					if (c is Rigidbody rb && !rb.destroyed && g.activeInHierarchy && !rb.isKinematic)
+					if (c is Rigidbody rb && !rb.destroyed && g.activeInHierarchy)
 						g.transform.position = g.transform.position + rb.velocity * Time.deltaTime;
 					else if (c is NavMeshAgent agent) agent.Step(Time.deltaTime);
 				}

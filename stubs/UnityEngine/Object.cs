@@ -63,7 +63,6 @@ namespace UnityEngine
 		public int layer { get; set; }
 
 		public GameObject(string name) : this(name, true) { }
-		public GameObject() : this("New Game Object") { }
 		internal GameObject(string name, bool inScene)
 		{
 			this.name = name;
@@ -158,9 +157,8 @@ namespace UnityEngine
 
 		public Transform parent { get { return parentT; } }
 		public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
-		public Quaternion localRotation { get { return localRot; } set { localRot = value; } }
 		public Vector3 localScale { get { return scale; } set { scale = value; } }
-		public Vector3 lossyScale
+		internal Vector3 lossyScale
 		{
 			get { return parentT is null ? scale : Vector3.Scale(parentT.lossyScale, scale); }
 		}
@@ -170,13 +168,13 @@ namespace UnityEngine
 			get
 			{
 				if (parentT is null) return localPos;
-				return parentT.position + parentT.rotation * Vector3.Scale(parentT.lossyScale, localPos);
+				return parentT.position + Quaternion.Rotate(parentT.rotation, Vector3.Scale(parentT.lossyScale, localPos));
 			}
 			set
 			{
 				if (parentT is null) { localPos = value; return; }
 				Vector3 s = parentT.lossyScale;
-				Vector3 l = Quaternion.Inverse(parentT.rotation) * (value - parentT.position);
+				Vector3 l = Quaternion.Rotate(Quaternion.Inverse(parentT.rotation), value - parentT.position);
 				localPos = new Vector3(Div(l.x, s.x), Div(l.y, s.y), Div(l.z, s.z));
 			}
 		}
@@ -184,17 +182,15 @@ namespace UnityEngine
 
 		public Quaternion rotation
 		{
-			get { return parentT is null ? localRot : parentT.rotation * localRot; }
-			set { localRot = parentT is null ? value : Quaternion.Inverse(parentT.rotation) * value; }
+			get { return parentT is null ? localRot : Quaternion.Mul(parentT.rotation, localRot); }
+			set { localRot = parentT is null ? value : Quaternion.Mul(Quaternion.Inverse(parentT.rotation), value); }
 		}
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 localEulerAngles { get { return localRot.eulerAngles; } set { localRot = Quaternion.Euler(value); } }
 
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
+		public Vector3 forward { get { return Quaternion.Rotate(rotation, Vector3.forward); } }
+		public Vector3 right { get { return Quaternion.Rotate(rotation, Vector3.right); } }
 
-		public void Rotate(Vector3 eulers) { localRot = localRot * Quaternion.Euler(eulers); }
+		public void Rotate(Vector3 eulers) { localRot = Quaternion.Mul(localRot, Quaternion.Euler(eulers)); }
 		public void LookAt(Vector3 worldPosition)
 		{
 			Vector3 d = worldPosition - position;
@@ -226,7 +222,6 @@ namespace UnityEngine
 			return t;
 		}
 
-		public int childCount { get { return children.Count; } }
 		public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
 
 		internal void CopyLocal(Transform from)

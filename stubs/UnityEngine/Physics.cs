@@ -71,14 +71,13 @@ namespace UnityEngine
 			}
 			transform.position = start + done;
 			float dt = Time.deltaTime;
-			velocity = dt > 0 ? done / dt : Vector3.zero;
+			velocity = dt > 0 ? done * (1 / dt) : Vector3.zero;
 		}
 	}
 
 	public sealed class Rigidbody : Component
 	{
 		public Vector3 velocity { get; set; }
-		public bool isKinematic { get; set; }
 	}
 
 	public static class Physics
