@@ -19,18 +19,35 @@ public class HudTests
 
 	static string Shown(SubtitleManager sm) { return sm.subtitletext.text; }
 
+	static void Press(KeyCode k) { Host.HoldKey(k); Host.Frame(); Host.ReleaseKey(k); }
+
+	// J16: captions run in real time, so the quiz's stopped time doesn't stop them; they hold while the audio is paused
 	[Fact]
-	public void J16_AnExitSlamIsCaptionedForItsSecond()
+	public void J16_AnExitSlamHoldsThroughThePauseAndTheQuizIntroRunsInStoppedTime()
 	{
 		Host.Reset();
 		var gc = School();
 		gc.exits = 1;
 		Host.Frame();
 		gc.GetExit();
-		Host.Run(0.9f);
+		Host.Run(0.5f);
+		Press(KeyCode.Escape);
+		Host.Run(2);
+		Assert.True(AudioListener.pause);
+		Assert.Equal("<color=#FFFFFF>*SLAM!*</color>", Shown(gc.sm));
+		Press(KeyCode.Escape);
+		Host.Run(0.4f);
 		Assert.Equal("<color=#FFFFFF>*SLAM!*</color>", Shown(gc.sm));
 		Host.Run(0.2f);
 		Assert.Equal("", Shown(gc.sm));
+		gc.playerpos.position = new Vector3(0, 0, 20);
+		Host.Click(0);
+		Host.Frame();
+		Host.Run(2.5f);
+		Assert.Equal(0, Time.timeScale);
+		Assert.Equal("<color=#FFFF00>You gotta pass my 10 tests okay?</color>", Shown(gc.sm));
+		Host.Run(3);
+		Assert.Equal("<color=#FFFF00>So just...</color>", Shown(gc.sm));
 		Assert.Empty(Host.exceptions);
 	}
 

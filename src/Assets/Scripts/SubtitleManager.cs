@@ -72,7 +72,10 @@ public class SubtitleManager : MonoBehaviour
 		string shown = "";
 		for (int i = texts.Count - 1; i >= 0; i--)
 		{
-			timeleft[i] -= 1 * Time.deltaTime;
+			if (AudioListener.pause == false)
+			{
+				timeleft[i] -= 1 * Time.unscaledDeltaTime;
+			}
 			if (timeleft[i] <= 0 && lines[i] < texts[i].Length - 1)
 			{
 				lines[i] += 1;
