@@ -20,7 +20,7 @@ public static class SchoolScene
 		gc.audioplayer = Audio(gco);
 		gc.music = new AudioSource[8]; // friendly, school, finale hall, escape, lap 2, endless, endless drums, trial
 		for (int i = 0; i < 8; i++) { gc.music[i] = Audio(gco, Clip("music" + i, 60)); gc.music[i].loop = true; }
-		gc.music[0].Play(); // play on awake
+		gc.music[0].playOnAwake = true;
 		gc.charactercolors = new Color32[] { new Color32(255, 255, 0, 255), new Color32(255, 120, 200, 255), new Color32(120, 200, 255, 255), new Color32(80, 200, 80, 255), new Color32(255, 150, 50, 255), new Color32(200, 80, 80, 255), new Color32(170, 90, 255, 255) };
 		gc.welcomelines = new AudioClip[] { Clip("welcome0", 8.5f), Clip("welcome1", 6), Clip("welcome2", 4.7f) };
 		gc.getmad = new AudioClip[] { Clip("getmad0", 7.2f), Clip("getmad1", 2) };

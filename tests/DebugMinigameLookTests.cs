@@ -357,7 +357,7 @@ public class DebugMinigameLookTests
 		(sig.sigema = Go("Sigma", null, false)).AddComponent<Image>();
 		var w = Add<WarnThenAppear>("Laser");
 		w.delay = 1; w.warning = Go("Warning", w.gameObject); w.damage = Go("Damage", w.gameObject, false);
-		(Add<WAFFLE>("Waffle").ok = Sound(sig, 3)).Play();
+		(Add<WAFFLE>("Waffle").ok = Sound(sig, 3)).playOnAwake = true;
 		Host.Run(1.1f);
 		Assert.True(w.damage.activeSelf && !w.warning.activeSelf);
 		Vector3 size = w.damage.transform.localScale;

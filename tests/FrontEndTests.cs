@@ -92,7 +92,7 @@ public class FrontEndTests
 	static MenuController Menu()
 	{
 		var m = Audio(60).gameObject.AddComponent<MenuController>();
-		m.GetComponent<AudioSource>().Play();
+		m.GetComponent<AudioSource>().playOnAwake = true;
 		m.sensitivity = Bar(1000); m.renderdistance = Bar(10); m.volume = Bar(1); m.scrollspeed = Bar(1);
 		m.flashinglights = Add<Toggle>(); m.audiopause = Add<Toggle>(); m.subtitles = Add<Toggle>();
 		m.skipvoicelines = Add<Toggle>(); m.nocrashing = Add<Toggle>(); m.debugmenuon = Add<Toggle>();

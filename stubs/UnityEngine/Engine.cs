@@ -106,6 +106,7 @@ namespace UnityEngine
 		public List<AudioClip> oneShots = new List<AudioClip>();
 		public AudioClip clip { get; set; }
 		public bool loop { get; set; }
+		public bool playOnAwake { get; set; } // host side: set by a scene builder as the editor would
 		public float pitch { get; set; } = 1;
 		public float volume { get; set; } = 1;
 		public bool isPlaying { get { return playing && !paused && !(clip is null) && (loop || elapsed < clip.length); } }

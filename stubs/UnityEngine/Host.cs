@@ -195,14 +195,22 @@ namespace UnityEngine
 			if (inFrame) Sweep();
 		}
 
+		// An audio source set to play on awake starts there too.
 		static void Sweep()
 		{
-			foreach (MonoBehaviour b in Behaviours())
-			{
-				bool live = b.live;
-				if (live && !b.wasLive) { b.wasLive = true; Call(b, "OnEnable"); }
-				else if (!live) b.wasLive = false;
-			}
+			foreach (GameObject g in scene.ToArray())
+				foreach (Component c in g.components.ToArray())
+				{
+					if (!(c is Behaviour b)) continue;
+					bool live = b.live;
+					if (live && !b.wasLive)
+					{
+						b.wasLive = true;
+						if (b is MonoBehaviour m) Call(m, "OnEnable");
+						else if (b is AudioSource a && a.playOnAwake) a.Play();
+					}
+					else if (!live) b.wasLive = false;
+				}
 		}
 
 		internal static IEnumerable<Object> Found(Type type)
