@@ -1,6 +1,6 @@
 // The host's start: settings as the menu saved them (KEY=VALUE arguments), then the school (build index 2), run by
 // the player's input read as lines: hold KEY, release KEY, axis NAME VALUE, click [BUTTON], wait SECONDS.
-// After each frame it prints each visible HUD text that changed and each scene load.
+// After each frame it prints each visible HUD text and quiz button picture that changed, and each scene load.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -10,7 +10,7 @@ using UnityEngine;
 
 public static class Program
 {
-	static Dictionary<TMP_Text, string> shown = new Dictionary<TMP_Text, string>();
+	static Dictionary<UnityEngine.Object, string> shown = new Dictionary<UnityEngine.Object, string>();
 
 	public static void Main(string[] args)
 	{
@@ -50,15 +50,18 @@ public static class Program
 
 	static void Print()
 	{
-		Dictionary<TMP_Text, string> now = new Dictionary<TMP_Text, string>();
+		Dictionary<UnityEngine.Object, string> now = new Dictionary<UnityEngine.Object, string>();
 		foreach (TMP_Text t in UnityEngine.Object.FindObjectsOfType<TMP_Text>())
-		{
-			if (!t.enabled) continue;
-			now[t] = t.text;
-			if (shown.TryGetValue(t, out string old) ? old != t.text : t.text != "")
-				Console.WriteLine(t.name + ": " + Regex.Replace(Regex.Replace(t.text, "<br>|\n", " / "), "<[^>]*>", ""));
-		}
+			if (t.enabled) Show(now, t, Regex.Replace(Regex.Replace(t.text, "<br>|\n", " / "), "<[^>]*>", ""));
+		foreach (QuizButtonScript q in UnityEngine.Object.FindObjectsOfType<QuizButtonScript>())
+			Show(now, q, q.img.sprite == null ? "" : q.img.sprite.name);
 		shown = now;
 		if (Host.loadedScenes.Count > 0) Console.WriteLine("scene " + Host.loadedScenes[0]);
+	}
+
+	static void Show(Dictionary<UnityEngine.Object, string> now, UnityEngine.Object o, string value)
+	{
+		now[o] = value;
+		if (shown.TryGetValue(o, out string old) ? old != value : value != "") Console.WriteLine(o.name + ": " + value);
 	}
 }

@@ -29,7 +29,8 @@ public static class SchoolScene
 		gc.exit1 = Clip("exit1", 12.9f);
 		gc.ring = Clip("ring", 3);
 		gc.angrysky = new Material();
-		gc.funmodifiersstuff = new GameObject[] { Obj("Lap2Portal", null, 0, 0, false), Obj("ExtraLapPortal", null, 0, 0, false), Obj("MysteryCubes", null, 0, 0, false) };
+		gc.corruptedsky = new Material();
+		gc.hardmodelighting = Obj("HardModeLighting", null, 0, 0, false);
 		gc.endlessstuff = Obj("EndlessStuff", null, 0, 0, false);
 		GameObject peel = Obj("BananaPeel");
 		peel.tag = "BananaPeel";
@@ -56,7 +57,7 @@ public static class SchoolScene
 		AchievementController ac = gc.ac = hud.AddComponent<AchievementController>();
 		ac.popup = Obj("AchievementPopup", hud, 0, 0, false);
 		ac.popuptext = Text("Achievement", ac.popup);
-		ac.achievementnames = new string[] { "Soda Splash", "Lullaby", "Game Over", "Million Seconds", "Best Buddies", "Escaped", "No Brain", "Having Fun", "Computer Nerd", "Welcome", "Deleted", "Trial" };
+		ac.achievementnames = new string[] { "Soda Splash", "Lullaby", "Game Over", "Million Seconds", "Best Buddies", "Escaped", "No Brain", "Having Fun", "Computer Nerd", "Welcome", "Trial", "Deleted" };
 
 		// the player
 		GameObject player = Obj("Player");
@@ -119,6 +120,22 @@ public static class SchoolScene
 			v.sliderthing = new Image[] { Obj("Fill", e).AddComponent<Image>(), Obj("Handle", e).AddComponent<Image>() };
 			v.positions = bar;
 		}
+
+		// the items' prefabs; hard mode swaps in the nerfed ones (half as fast)
+		inv.sodasplash = Shot("SodaSplash", "PushProjectile", 2, 50);
+		inv.rockthrow = Shot("Rock", "BreakWindows", 2, 50);
+		inv.freezeray = Shot("FreezeRay", "Freeze", 20, 50);
+		gc.nerfeditems = new GameObject[] { Shot("NerfedSodaSplash", "PushProjectile", 2, 25), Shot("NerfedRock", "BreakWindows", 2, 25), Shot("NerfedFreezeRay", "Freeze", 20, 25) };
+		GameObject buddy = inv.myblob = Npc("Buddy", null, 0, 0, 10).gameObject;
+		buddy.tag = "Buddy";
+		buddy.SetActive(false);
+		buddy.AddComponent<WanderingAi>().wanderpoints = points;
+		Host.MakePrefab(buddy);
+		GameObject smoke = Obj("Smoke");
+		inv.smoke = Box(smoke, 10, 10, false);
+		Box(Obj("Cloud", smoke), 10, 10, true).gameObject.AddComponent<SmokeScript>().parent = smoke;
+		Host.MakePrefab(smoke);
+		inv.peel = gc.bananas.peel;
 
 		// before the start: Hai welcomes the player; later he gets angry there
 		GameObject happy = gc.happyhai = Obj("HappyHai", null, 6, 14);
@@ -325,13 +342,152 @@ public static class SchoolScene
 		WinScript win = wino.AddComponent<WinScript>();
 		win.gc = gc;
 		win.ac = ac;
-		win.normalsky = new Material();
+		Material normalsky = win.normalsky = new Material();
 		win.haitlak = Audio(wino);
 		win.postcompletionline = Clip("youwin", 1.4f);
 		win.hai = Obj("WinHai", null, 8, 210, false);
 		win.hailipsync = Talk(win.hai, win.haitlak);
 		win.isstorymode = true;
 		win.giveachievements = true;
+
+		// Bombler on rollerskates: out after the first exit in a slippery run, and in the laps
+		NavMeshAgent rollerskates = Npc("RollerSkatesBombler", null, 0, 200, 30);
+		gc.rollerskatesbombler = rollerskates.gameObject;
+		gc.rollerskatesbombler.SetActive(false);
+		RollerSkatesBomblerAi rs = gc.rollerskatesbombler.AddComponent<RollerSkatesBomblerAi>();
+		rs.explode = Audio(gc.rollerskatesbombler, Clip("boom", 2));
+		rs.particles = Obj("Explosion", gc.rollerskatesbombler, 0, 0, false);
+		rs.jumpscarecam = hai.jumpscarecam;
+		rs.jumpscarecampos = hai.jumpscarecam.transform;
+		rs.scarycam = hai.scarycam;
+		rs.playercam = cam;
+		rs.ui = hud;
+		rs.gc = gc;
+		rs.playerpos = player.transform;
+
+		// the fun modifiers' objects: the lap portals (the extra lap's holds the exit opener) and the mystery cubes
+		gc.funmodifiersstuff = new GameObject[] { Obj("Lap2Portal", null, 0, 15, false), Obj("ExtraLapPortal", null, 0, 30, false), Obj("MysteryCubes", null, 0, 0, false) };
+		for (int i = 0; i < 2; i++)
+		{
+			Lap2PortalScript lp = Box(gc.funmodifiersstuff[i], 6, 2, true).gameObject.AddComponent<Lap2PortalScript>();
+			lp.gc = gc;
+			lp.soundeffect = Audio(lp.gameObject, Clip("portal", 2));
+		}
+		GameObject opener = Box(Obj("ExitOpener", gc.funmodifiersstuff[1], 0, -40), 2, 1, false).gameObject;
+		ExitOpenerScript eo = opener.AddComponent<ExitOpenerScript>();
+		eo.exit = gc.exitos[0];
+		eo.player = player.transform;
+		eo.sprites = new GameObject[] { Spr("Closed", opener, true), Spr("Opened", opener, false) };
+		eo.mygoodlight = opener.AddComponent<Light>();
+		GameObject cubes = gc.funmodifiersstuff[2];
+		CubeRandomizer cr = cubes.AddComponent<CubeRandomizer>();
+		cr.ps = ps;
+		cr.sec = sec;
+		cr.hai = hai;
+		cr.kon = kon;
+		cr.konagent = konagent;
+		cr.ben = gc.ben.GetComponent<BenAi>();
+		cr.benagent = gc.ben;
+		cr.sabri = troom;
+		cr.sabriagent = gc.sabri;
+		cr.hansyagent = gc.hansy;
+		cr.davidagent = davidagent;
+		cr.purply = purply;
+		cr.purplyagent = purplyagent;
+		cr.projectiles = new GameObject[2];
+		for (int i = 0; i < 2; i++) { cr.projectiles[i] = Obj("Projectile"); cr.projectiles[i].tag = "Projectile"; Host.MakePrefab(cr.projectiles[i]); }
+		cr.inv = inv;
+		cr.randomtext = Text("CubeText", hud);
+		cr.texto = cr.randomtext.gameObject;
+		cr.texto.SetActive(false);
+		cr.audioplayer = Audio(cubes);
+		cr.sfx = Clip("cube", 1);
+		for (int i = 0; i < 2; i++)
+		{
+			MysteryCube c = Box(Obj("MysteryCube", cubes, 0, 20 + 100 * i), 2, 2, true).gameObject.AddComponent<MysteryCube>();
+			c.cr = cr;
+			c.cubepos = c.transform;
+		}
+
+		// the TV's random events (EventChaos runs them back to back)
+		RandomEventsScript ev = Obj("Tv", null, -8, 60).AddComponent<RandomEventsScript>();
+		ev.gc = gc;
+		ev.hai = hai;
+		ev.eventtext = Obj("EventText", hud, 0, 0, false);
+		ev.eventtext.AddComponent<Animator>();
+		ev.infotext = ev.eventtext.AddComponent<TMP_Text>();
+		ev.events = new string[] { "", "VIP sale", "Invalid pog", "32x playback", "Cat :3", "Lollipop", "Crazy lasers" };
+		ev.vendingmachineperson = Npc("VIP", null, -8, 60, 15).gameObject;
+		ev.vendingmachineperson.tag = "VendingMachinePerson";
+		ev.vendingmachineperson.AddComponent<WanderingAi>().wanderpoints = points;
+		ev.vendingmachineperson.SetActive(false);
+		ev.cat = Spr("Cat", null, false);
+		ev.cat.tag = "Cat";
+		ev.haisprites = new SpriteRenderer[] { hai.normalsprite.GetComponent<SpriteRenderer>(), hai.frozensprite.GetComponent<SpriteRenderer>(), hai.sleepingsprite.GetComponent<SpriteRenderer>() };
+		ev.lollipopsprite = Spr("Lollipop", haio, false);
+
+		// The Trial: the spawner (GameController.Start turns it on), its creature, spawn points down the hall (9-12 for
+		// the boss waves) and the arena's objects
+		BaldiCreatureSpawner trial = gco.AddComponent<BaldiCreatureSpawner>();
+		trial.enabled = false;
+		trial.gc = gc;
+		trial.sm = sm;
+		trial.thingy = Audio(gco, Clip("trialstart", 23));
+		trial.boss = Clip("goodboss", 17);
+		trial.winner = Clip("winner", 28);
+		trial.wave5 = Clip("wave5", 60);
+		trial.spawnpoints = new Transform[13];
+		for (int i = 0; i < 13; i++) trial.spawnpoints[i] = Obj("CreatureSpawn", null, i % 2 == 0 ? -6 : 6, 60 + 10 * i).transform;
+		trial.stuff = new GameObject[5];
+		for (int i = 0; i < 5; i++) trial.stuff[i] = Obj("TrialStuff" + i, null, 0, 0, i < 2);
+		trial.playerlight = Obj("PlayerLight", player).AddComponent<Light>();
+		trial.playerlight.enabled = false;
+		trial.healthbar = Obj("TrialHealth", hud).AddComponent<Slider>();
+		trial.healthbar.maxValue = 100;
+		NavMeshAgent creature = Npc("BaldiCreature", null, 0, 0, 18);
+		creature.gameObject.tag = "BaldiCreature";
+		BaldiCreatureAi ca = creature.gameObject.AddComponent<BaldiCreatureAi>();
+		ca.inv = inv;
+		ca.playerpos = player.transform;
+		ca.wanderpoints = points;
+		ca.spawner = trial;
+		ca.normalsprite = Spr("Normal", creature.gameObject, true);
+		ca.frozensprite = Spr("Frozen", creature.gameObject, false);
+		ca.shatter = Audio(creature.gameObject, Clip("shatter", 2));
+		trial.b = Host.MakePrefab(creature.gameObject);
+
+		// the glitched item (spawnglitcheditem) by the start and the scare it sets off
+		GameObject scare = Obj("Scare", null, 0, 6, false);
+		TestNpcEncounter2 r = scare.AddComponent<TestNpcEncounter2>();
+		r.sprite = Spr("TestNpc", scare, true);
+		r.deletesprite = Spr("Delete", scare, false);
+		r.audioo = Audio(scare, Clip("punishment", 22.7f));
+		r.audioo.playOnAwake = true;
+		gc.glitcheditem = Box(Obj("glitcheditem", null, 0, 4, false), 2, 2, true).gameObject;
+		GlitchedItem g = gc.glitcheditem.AddComponent<GlitchedItem>();
+		g.player = player.transform;
+		g.scareo = scare;
+		g.r = r;
+		g.gc = gc;
+		g.colors = new Color32[] { gc.charactercolors[0], gc.charactercolors[1] };
+		g.characters = chars;
+
+		// the debug menu, which Tab opens once the Trial is won
+		gc.debugmenuobj = Obj("DebugMenu", hud, 0, 0, false);
+		DebugMenuScript d = gc.d = gc.debugmenuobj.AddComponent<DebugMenuScript>();
+		d.gc = gc;
+		d.inv = inv;
+		d.ps = ps;
+		d.playercamera = cam;
+		d.bg = gc.debugmenuobj.AddComponent<Image>();
+		d.skyboxes = new Material[] { new Material(), normalsky };
+		d.item = gc.debugmenuobj.AddComponent<TMP_InputField>();
+		d.infitemstoggle = Obj("InfiniteItems", gc.debugmenuobj).AddComponent<Toggle>();
+		d.konangry = Obj("KonAngry", gc.debugmenuobj).AddComponent<Toggle>();
+		d.invincible = Obj("Invincible", gc.debugmenuobj).AddComponent<Toggle>();
+		d.noclip = Obj("Noclip", gc.debugmenuobj).AddComponent<Toggle>();
+		d.characteragents = new NavMeshAgent[] { gc.haiagent, konagent, gc.ben, gc.sabri, gc.hansy, gc.bombler.GetComponent<NavMeshAgent>() };
+		d.characterobjs = new GameObject[] { haio, kono, gc.ben.gameObject, gc.sabri.gameObject, hanso, gc.bombler, buddy };
 
 		// the results screens (the endless one on its own canvas: a catch hides the HUD)
 		WinScreenScript ws = gc.winscreen = (gc.results = Obj("Results", hud, 0, 0, false)).AddComponent<WinScreenScript>();
@@ -392,6 +548,7 @@ public static class SchoolScene
 		s.waffle = Obj("Waffle", q, 0, 0, false);
 		s.buttons = new QuizButtonScript[3];
 		Sprite[] pictures = Sprites(8);
+		for (int i = 0; i < 8; i++) pictures[i].name = things[i];
 		for (int i = 0; i < 3; i++)
 		{
 			GameObject b = Obj("Button" + (i + 1), q);
@@ -476,6 +633,19 @@ public static class SchoolScene
 		AudioSource a = go.AddComponent<AudioSource>();
 		a.clip = clip;
 		return a;
+	}
+
+	// an item's shot: flies ahead from the player for two seconds, with the tag the others react to
+	static GameObject Shot(string name, string tag, float width, float speed)
+	{
+		GameObject go = Obj(name);
+		go.tag = tag;
+		Box(go, width, 1, true);
+		Projectile p = go.AddComponent<Projectile>();
+		p.you = go.AddComponent<Rigidbody>();
+		p.speed = speed;
+		p.despawntime = 2;
+		return Host.MakePrefab(go);
 	}
 
 	static AudioClip Clip(string name, float seconds) { return new AudioClip(name, seconds); }
