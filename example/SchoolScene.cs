@@ -404,7 +404,7 @@ public static class SchoolScene
 		cr.sfx = Clip("cube", 1);
 		for (int i = 0; i < 2; i++)
 		{
-			MysteryCube c = Box(Obj("MysteryCube", cubes, 0, 20 + 100 * i), 2, 2, true).gameObject.AddComponent<MysteryCube>();
+			MysteryCube c = Box(Obj("MysteryCube", cubes, 0, 20 + 85 * i), 2, 2, true).gameObject.AddComponent<MysteryCube>();
 			c.cr = cr;
 			c.cubepos = c.transform;
 		}

@@ -167,33 +167,13 @@ public class BossTutorialTests
 		Assert.Empty(Host.exceptions);
 	}
 
-	// the spawner is off until Start turns it on; creatures come at z 60, the boss waves' at z -100 (a projectile there)
+	// the school's spawner, which Start turns on; creatures come down the hall from z 60, the boss waves' at z 150-180
+	// (a projectile on each of those spawn points)
 	static BaldiCreatureSpawner Trial(bool killzone)
 	{
 		PlayerPrefs.SetInt("DebugHell", 1);
-		GameController gc = School();
-		var s = gc.gameObject.AddComponent<BaldiCreatureSpawner>();
-		s.enabled = false;
-		s.gc = gc; s.sm = gc.sm;
-		s.thingy = Audio(gc.gameObject, Clip("trialstart", 20));
-		s.boss = Clip("goodboss", 20);
-		s.winner = Clip("winner", 28);
-		s.stuff = Kids(gc.gameObject, 5);
-		s.playerlight = Obj("Light").AddComponent<Light>();
-		s.healthbar = Obj("Health").AddComponent<Slider>();
-		s.healthbar.maxValue = 200;
-		Transform a = Obj("Spawn", 0, 60).transform, z = Obj("Spawn", 0, -100).transform;
-		s.spawnpoints = new[] { a, a, a, a, a, a, a, a, z, z, z, z, z };
-		if (killzone) Box("Projectile", 0, -100).tag = "ProjectileThrow";
-		GameObject c = Box("BaldiCreature", 0, 0);
-		c.tag = "BaldiCreature";
-		c.AddComponent<NavMeshAgent>().speed = 30;
-		var ai = c.AddComponent<BaldiCreatureAi>();
-		ai.inv = gc.inv; ai.playerpos = gc.playerpos; ai.wanderpoints = gc.bananas.spawnpoints; ai.spawner = s;
-		GameObject[] looks = Kids(c, 2);
-		ai.normalsprite = looks[0]; ai.frozensprite = looks[1];
-		ai.shatter = Audio(c, Clip("shatter"));
-		s.b = Host.MakePrefab(c);
+		var s = School().GetComponent<BaldiCreatureSpawner>();
+		if (killzone) foreach (Transform p in s.spawnpoints.Skip(9)) Box("Projectile", p.position.x, p.position.z).tag = "ProjectileThrow";
 		return s;
 	}
 
@@ -232,8 +212,7 @@ public class BossTutorialTests
 	{
 		Host.Reset();
 		PlayerPrefs.SetInt("nocrash", nocrash);
-		Trial(false);
-		Host.Run(14.9f);
+		Go(Trial(false).gc, 0, 95, 14.9f); // mid-hall: every creature spawn point less than 40 m away
 		Assert.Null(Object.FindObjectOfType<BaldiCreatureAi>());
 		Host.Run(0.2f);
 		Assert.True(Object.FindObjectOfType<BaldiCreatureAi>().shatter.isPlaying);
@@ -253,9 +232,9 @@ public class BossTutorialTests
 		s.health = 10;
 		Host.Frame();
 		s.StartGoodBoss(); // as the fourth exit
-		Go(s.gc, 0, -100);
+		Go(s.gc, -6, 160); // on a spawn point
 		Assert.InRange(s.healthbar.value, 1, 9);
-		Host.Run(0.3f);
+		Host.Run(1.5f); // the others come 16-20 m from the other spawn points
 		Assert.True(Host.quit);
 		Assert.Empty(Host.exceptions);
 	}

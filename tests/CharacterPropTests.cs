@@ -135,7 +135,6 @@ public class CharacterPropTests
 		var gc = SchoolScene.Build();
 		var ps = gc.ps;
 		ps.inv.item[1] = 16;
-		ps.inv.peel = gc.bananas.peel;
 		Box(Obj("Wall", 40), 20, false);
 		Host.SetAxis("Forward", 1);
 		Host.Frame();

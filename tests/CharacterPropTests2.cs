@@ -46,6 +46,7 @@ public class CharacterPropTests2
 		var gc = School();
 		var p = gc.purply;
 		p.transform.SetParent(null); // out alone
+		Host.Seed(3); // his first roll, after the pages' and the TV's: the nearest wander point
 		Host.Run(4.9f);
 		Assert.Equal("", gc.sm.subtitletext.text);
 		Host.Run(0.2f);
@@ -140,18 +141,10 @@ public class CharacterPropTests2
 
 	static RollerSkatesBomblerAi Roller(GameController gc)
 	{
-		var r = Npc<RollerSkatesBomblerAi>("RollerBombler", 40, 1, 30);
-		r.gc = gc;
-		r.playerpos = gc.playerpos;
-		r.explode = r.gameObject.AddComponent<AudioSource>();
-		r.explode.clip = new AudioClip("boom", 2);
-		r.particles = Obj("Explosion", 40, r.gameObject, false);
-		r.jumpscarecam = gc.hai.jumpscarecam;
-		r.jumpscarecampos = r.jumpscarecam.transform;
-		r.scarycam = gc.hai.scarycam;
+		var r = gc.rollerskatesbombler.GetComponent<RollerSkatesBomblerAi>();
+		r.transform.position = new Vector3(0, 0, 40);
+		r.gameObject.SetActive(true);
 		r.scarycam.farClipPlane = 150;
-		r.playercam = gc.ps.mainCameraCamera;
-		r.ui = gc.hai.ui;
 		return r;
 	}
 
@@ -318,13 +311,14 @@ public class CharacterPropTests2
 		Host.Reset();
 		var gc = School();
 		var b = Blockage();
-		Host.Seed(1); // a roll of 1: no block
+		Host.Seed(5); // a roll of 1 (after the pages' and the TV's rolls): no block
 		Host.SetAxis("Forward", 1);
 		Host.Run(1.5f);
 		Assert.Equal(18, gc.playerpos.position.z, 2);
 		Host.Reset();
 		gc = School();
 		b = Blockage();
+		Host.Seed(1); // a roll of 0: the block
 		Host.SetAxis("Forward", 1);
 		Host.Run(1.5f);
 		Assert.InRange(gc.playerpos.position.z, 10, 10.5f);
@@ -341,13 +335,6 @@ public class CharacterPropTests2
 
 	static SmokeScript Smoke(GameController gc)
 	{
-		var smoke = Obj("Smoke", 0);
-		var cloud = Obj("Cloud", 0, smoke);
-		Box(cloud, true);
-		var s = cloud.AddComponent<SmokeScript>();
-		s.parent = smoke;
-		gc.inv.smoke = Box(smoke, false);
-		Host.MakePrefab(smoke);
 		gc.inv.item[1] = 11;
 		Host.Frame();
 		Host.Click(1);
@@ -366,7 +353,7 @@ public class CharacterPropTests2
 		Host.Run(29);
 		Assert.True(gc.playerpos.position.z > 300);
 		Assert.NotNull(Object.FindObjectOfType<SmokeScript>());
-		Host.Run(1.5f);
+		Host.Run(2); // out of the 10 deep cloud half a second in
 		Assert.True(s.parent == null);
 		Assert.Empty(Host.exceptions);
 	}

@@ -244,7 +244,6 @@ public class CharacterTests
 		{
 			Again();
 			GameController gc = School("Kon");
-			gc.inv.sodasplash = Host.MakePrefab(new GameObject("SodaSplash"));
 			gc.inv.Collect(3);
 			Host.Frame();
 			if (invisible) gc.ps.TurnInvisible(20);

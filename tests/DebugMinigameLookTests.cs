@@ -6,7 +6,7 @@ using UnityEngine.AI;
 using UnityEngine.UI;
 using Xunit;
 
-// J31-J33: the debug menu, the minigames and the looks; what their scenes hold is built here.
+// J31-J33: the debug menu (the story school holds it), the minigames and the looks; what their scenes hold is built here.
 public class DebugMinigameLookTests
 {
 	static GameObject Go(string n, GameObject parent = null, bool on = true)
@@ -36,17 +36,7 @@ public class DebugMinigameLookTests
 	static DebugMenuScript Menu(int unlocked)
 	{
 		PlayerPrefs.SetInt("DebugMenuActive", unlocked);
-		var gc = SchoolScene.Build();
-		var m = gc.debugmenuobj = Go("DebugMenu", null, false);
-		var d = gc.d = m.AddComponent<DebugMenuScript>();
-		d.gc = gc; d.inv = gc.inv; d.ps = gc.ps;
-		d.bg = m.AddComponent<Image>();
-		d.item = m.AddComponent<TMP_InputField>();
-		d.infitemstoggle = m.AddComponent<Toggle>(); d.konangry = m.AddComponent<Toggle>();
-		d.invincible = m.AddComponent<Toggle>(); d.noclip = m.AddComponent<Toggle>();
-		d.characteragents = new[] { gc.ben };
-		d.characterobjs = new[] { gc.haiobj };
-		return d;
+		return SchoolScene.Build().d;
 	}
 
 	[Fact]
@@ -133,7 +123,7 @@ public class DebugMinigameLookTests
 		bar.value = bar.maxValue = 16;
 		d.ChangeBGColor(2);
 		Assert.Equal(new Color32(0, 156, 255, 114), (Color32)d.bg.color);
-		d.AddCharacterSpeed(0); d.AddCharacterSpeed(0); d.RemoveCharacterSpeed(0);
+		d.AddCharacterSpeed(2); d.AddCharacterSpeed(2); d.RemoveCharacterSpeed(2);
 		Assert.Equal(35, d.gc.ben.speed);
 		d.CloneCharacter(0); d.CloneCharacter(0); d.SpawnCharacter(0);
 		Host.Frame();

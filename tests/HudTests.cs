@@ -112,7 +112,6 @@ public class HudTests
 	{
 		Host.Reset();
 		var inv = School().inv;
-		inv.sodasplash = Host.MakePrefab(new GameObject("SodaSplash")); // SchoolScene leaves it out
 		Host.Frame();
 		Use(inv, 3);
 		Assert.Equal(1, PlayerPrefs.GetInt("achievement1"));

@@ -2,10 +2,9 @@ using System.Collections.Generic;
 using System.Linq;
 using TMPro;
 using UnityEngine;
-using UnityEngine.AI;
 using Xunit;
 
-// Jobs J9-J12 in the story school with the mode keys the menu saves; what a mode's scene adds is built here.
+// Jobs J9-J12 in the story school with the mode keys the menu saves; the school holds what the modes bring out.
 public class ModeTests
 {
 	static GameController School(params string[] keys)
@@ -22,89 +21,6 @@ public class ModeTests
 	}
 
 	static int Count(string tag) { return GameObject.FindGameObjectsWithTag(tag).Length; }
-
-	static GameObject Obj(string name, float z, GameObject parent = null, bool trigger = true)
-	{
-		var go = new GameObject(name);
-		if (parent != null) go.transform.SetParent(parent.transform);
-		go.transform.position = new Vector3(0, 0, z);
-		go.AddComponent<BoxCollider>().isTrigger = trigger;
-		return go;
-	}
-
-	static GameObject Rollerskates(GameController gc)
-	{
-		var rs = gc.rollerskatesbombler = Obj("RollerSkatesBombler", 300);
-		rs.SetActive(false);
-		rs.AddComponent<NavMeshAgent>().speed = 5;
-		var ai = rs.AddComponent<RollerSkatesBomblerAi>();
-		ai.gc = gc;
-		ai.playerpos = gc.playerpos;
-		return rs;
-	}
-
-	// the lap portals of a Lap2Portal run (fun modifier objects 0 and 1)
-	static void Portal(GameController gc, int i, float z)
-	{
-		GameObject p = gc.funmodifiersstuff[i];
-		p.transform.position = new Vector3(0, 0, z);
-		p.AddComponent<BoxCollider>().isTrigger = true;
-		var s = p.AddComponent<Lap2PortalScript>();
-		s.gc = gc;
-		s.soundeffect = p.AddComponent<AudioSource>();
-		s.soundeffect.clip = new AudioClip("portal", 2);
-	}
-
-	// the mystery cubes of a MysteryCubes run (fun modifier object 2): the randomizer and one cube ahead of the player
-	static CubeRandomizer Cubes(GameController gc)
-	{
-		GameObject m = gc.funmodifiersstuff[2];
-		var cr = m.AddComponent<CubeRandomizer>();
-		cr.ps = gc.ps;
-		cr.sec = gc.inv.sec;
-		cr.hai = gc.hai;
-		cr.konagent = (cr.kon = gc.kon).GetComponent<NavMeshAgent>();
-		cr.ben = (cr.benagent = gc.ben).GetComponent<BenAi>();
-		cr.sabriagent = (cr.sabri = gc.troom).GetComponent<NavMeshAgent>();
-		cr.hansyagent = gc.hansy;
-		cr.davidagent = gc.david.GetComponent<NavMeshAgent>();
-		cr.purplyagent = (cr.purply = gc.purply).GetComponent<NavMeshAgent>();
-		var shot = new GameObject("Projectile");
-		shot.tag = "Projectile";
-		cr.projectiles = new[] { Host.MakePrefab(shot), null };
-		cr.inv = gc.inv;
-		cr.randomtext = (cr.texto = new GameObject("CubeText")).AddComponent<TMP_Text>();
-		cr.texto.SetActive(false);
-		cr.audioplayer = m.AddComponent<AudioSource>();
-		cr.sfx = new AudioClip("cube", 1);
-		var c = Obj("MysteryCube", 20, m).AddComponent<MysteryCube>();
-		c.cr = cr;
-		c.cubepos = c.transform;
-		return cr;
-	}
-
-	// the random events of the school (the TV's), as a run with EventChaos holds them
-	static RandomEventsScript Events(GameController gc)
-	{
-		var ev = new GameObject("RandomEvents").AddComponent<RandomEventsScript>();
-		ev.gc = gc;
-		ev.hai = gc.hai;
-		ev.eventtext = new GameObject("EventText");
-		ev.eventtext.AddComponent<Animator>();
-		ev.eventtext.SetActive(false);
-		ev.infotext = ev.eventtext.AddComponent<TMP_Text>();
-		ev.events = new[] { "", "VIP sale", "Invalid pog", "32x playback", "Cat :3", "Lollipop", "Crazy lasers" };
-		ev.vendingmachineperson = new GameObject("VIP");
-		ev.vendingmachineperson.tag = "VendingMachinePerson";
-		ev.cat = new GameObject("Cat");
-		ev.cat.tag = "Cat";
-		ev.cat.SetActive(false);
-		ev.vendingmachineperson.SetActive(false);
-		ev.haisprites = new[] { gc.hai.normalsprite, gc.hai.frozensprite, gc.hai.sleepingsprite }.Select(g => g.GetComponent<SpriteRenderer>()).ToArray();
-		ev.lollipopsprite = new GameObject("Lollipop");
-		ev.lollipopsprite.SetActive(false);
-		return ev;
-	}
 
 	[Fact]
 	public void TimedRunCountsDownAlarmsRingsAndClockoCatches()
@@ -242,15 +158,7 @@ public class ModeTests
 	{
 		Host.Reset();
 		var gc = School("Lap2Portal");
-		Portal(gc, 0, 15);
-		Portal(gc, 1, 30);
-		var rs = Rollerskates(gc);
-		var op = Obj("ExitOpener", -10, null, false);
-		var eo = op.AddComponent<ExitOpenerScript>();
-		eo.exit = gc.exitos[0];
-		eo.player = gc.playerpos;
-		eo.sprites = new[] { new GameObject("Closed"), new GameObject("Opened") };
-		eo.mygoodlight = op.AddComponent<Light>();
+		var eo = gc.funmodifiersstuff[1].transform.Find("ExitOpener").GetComponent<ExitOpenerScript>();
 		Host.Frame();
 		for (int i = 0; i < 4; i++) gc.CollectMeme();
 		Host.Frame();
@@ -262,7 +170,7 @@ public class ModeTests
 		Assert.Equal(new Vector3(5, 0, 15), gc.playerpos.position);
 		Assert.Equal(new Vector3(5, 1, 105), gc.haiobj.transform.position);
 		Assert.All(gc.exitos, e => Assert.True(e.wall.activeSelf));
-		Assert.True(rs.activeSelf);
+		Assert.True(gc.rollerskatesbombler.activeSelf);
 		Assert.True(gc.music[4].isPlaying);
 		gc.playerpos.position = new Vector3(0, 0, -16);
 		Host.Click(0);
@@ -287,8 +195,6 @@ public class ModeTests
 	{
 		Host.Reset();
 		var gc = School();
-		gc.d = new GameObject("DebugMenu").AddComponent<DebugMenuScript>();
-		gc.d.skyboxes = new[] { new Material(), new Material() };
 		for (int i = 0; i < 4; i++) gc.CollectMeme();
 		gc.playerpos.position = new Vector3(-8, 0, -20);
 		Host.Frame();
@@ -309,13 +215,7 @@ public class ModeTests
 	{
 		Host.Reset();
 		GameController gc = null;
-		Host.RegisterScene(2, () =>
-		{
-			gc = SchoolScene.Build();
-			gc.nerfeditems = new[] { Host.MakePrefab(new GameObject("NerfedSplash")), null, null };
-			gc.hardmodelighting = new GameObject("HardModeLighting");
-			gc.hardmodelighting.SetActive(false);
-		});
+		Host.RegisterScene(2, () => gc = SchoolScene.Build());
 		var play = new GameObject("HardModeButton").AddComponent<LoadSceneButton>();
 		play.SceneId = 2;
 		play.hardmode = true;
@@ -327,7 +227,7 @@ public class ModeTests
 		gc.inv.Collect(3);
 		Host.Click(1);
 		Host.Frame();
-		Assert.Contains(Object.FindObjectsOfType<GameObject>(), g => g.name == "NerfedSplash(Clone)");
+		Assert.Contains(Object.FindObjectsOfType<GameObject>(), g => g.name == "NerfedSodaSplash(Clone)");
 		gc.MakeHaiMad();
 		Assert.True(gc.hardmodelighting.activeSelf);
 		gc.Win();
@@ -342,14 +242,13 @@ public class ModeTests
 	{
 		Host.Reset();
 		var gc = School("Slippery");
-		var rs = Rollerskates(gc);
 		for (int i = 0; i < 4; i++) gc.CollectMeme();
 		gc.playerpos.position = new Vector3(-8, 0, -20);
 		Host.Frame();
 		Assert.Equal("Regular mode (Modified)", gc.modetext.text);
 		Assert.Equal(1000, gc.hai.speed);
 		Assert.Equal(1, gc.exits);
-		Assert.True(rs.activeSelf);
+		Assert.True(gc.rollerskatesbombler.activeSelf);
 		Assert.False(gc.bombler.activeSelf);
 		Assert.NotSame(gc.exit1, gc.audioplayer.clip);
 		Assert.Empty(Host.exceptions);
@@ -376,7 +275,7 @@ public class ModeTests
 	{
 		Host.Reset();
 		var gc = School("MysteryCubes");
-		var cr = Cubes(gc);
+		var cr = gc.funmodifiersstuff[2].GetComponent<CubeRandomizer>();
 		Transform cube = gc.funmodifiersstuff[2].transform.Find("MysteryCube");
 		Host.Frame();
 		gc.MakeHaiMad();
@@ -385,8 +284,9 @@ public class ModeTests
 		Walk(1.6f);
 		Assert.True(cr.texto.activeSelf);
 		Assert.NotEqual("", cr.randomtext.text);
-		Assert.Contains(cr.sfx, cr.audioplayer.oneShots);
+		Assert.Same(cr.sfx, Assert.Single(cr.audioplayer.oneShots));
 		Assert.Equal(-500, cube.position.y);
+		Walk(0.5f, -1); // off the cube's place
 		Host.Run(30);
 		Assert.Equal(5, cube.position.y);
 		Assert.Empty(Host.exceptions);
@@ -397,7 +297,7 @@ public class ModeTests
 	{
 		Host.Reset();
 		var gc = School();
-		var cr = Cubes(gc);
+		var cr = gc.funmodifiersstuff[2].GetComponent<CubeRandomizer>();
 		Host.Frame();
 		string[] says = { "Your speed", "You gained", "You started", "You turned", "Hai's|Hai gained", "Hai thinks|Hai realised", "Kon gained", "The speed of Kon", "Kon is", "Ben's speed", "Ben's delay", "Troom's speed", "Troom's cleaning", "Kathy", "David", "Purply's speed", "Purply's anger", "Spawned random", "big L", "Spawned more" };
 		System.Func<float[]> state = () => new[] { gc.ps.speed, gc.ps.speedmultiplier, gc.ps.dizzy ? 1 : 0, gc.ps.invisible ? 1 : 0, gc.hai.boingdelay, gc.hai.endless ? 1 : 0, cr.konagent.speed, gc.kon.detentiontimespeed, gc.kon.angrysprite.activeSelf ? 1 : 0, gc.ben.speed, cr.ben.chasedelay, gc.sabri.speed, gc.troom.cleaningdelay, gc.hansy.speed, cr.davidagent.speed, cr.purplyagent.speed, gc.purply.anger, Count("Projectile"), gc.inv.audioplayer.oneShots.Count, Count("BananaPeel") };
@@ -422,7 +322,7 @@ public class ModeTests
 	{
 		Host.Reset();
 		var gc = School("EventChaos");
-		var ev = Events(gc);
+		var ev = Object.FindObjectOfType<RandomEventsScript>();
 		Host.frameTime = 0.1f;
 		Host.Frame();
 		Assert.True(ev.eventtext.activeSelf);
@@ -441,7 +341,7 @@ public class ModeTests
 	{
 		Host.Reset();
 		var gc = School();
-		var ev = Events(gc);
+		var ev = Object.FindObjectOfType<RandomEventsScript>();
 		Host.Frame();
 		System.Func<string> state = () => $"{Time.timeScale} {gc.currenttimescale} {Count("VendingMachinePerson")} {Count("Cat") > 0} {gc.hai.lollipop} {gc.hai.normalsprite.GetComponent<SpriteRenderer>().enabled} {ev.lollipopsprite.activeSelf} {ev.crazylasers}";
 		string calm = state();

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.AI;
 using Xunit;
 
 public class PlayerItemTests
@@ -25,18 +24,6 @@ public class PlayerItemTests
 		b.size = new Vector3(2, 10, 1);
 		b.isTrigger = trigger;
 		return go;
-	}
-
-	// an item's prefab that flies ahead (the rock, soda spray, freeze ray) with the tag the others react to
-	static GameObject Shot(string tag, float width = 2)
-	{
-		var go = Prop(tag, 0, 0, tag, true);
-		go.GetComponent<BoxCollider>().size = new Vector3(width, 10, 1);
-		var p = go.AddComponent<Projectile>();
-		p.you = go.AddComponent<Rigidbody>();
-		p.speed = 50;
-		p.despawntime = 2;
-		return Host.MakePrefab(go);
 	}
 
 	static PickupScript Pickup(float z, int id)
@@ -169,7 +156,6 @@ public class PlayerItemTests
 		School();
 		Pickup(4, 4);
 		var w = Window(30);
-		inv.rockthrow = Shot("BreakWindows");
 		Host.Run(0.1f);
 		Click(0);
 		Assert.Equal(new[] { 0, 4, 0, 0, 0 }, inv.item);
@@ -233,12 +219,6 @@ public class PlayerItemTests
 		vm.item = Pickup(0, 3).gameObject;
 		vm.item.SetActive(false);
 		Host.MakePrefab(vm.item);
-		inv.sodasplash = Shot("PushProjectile");
-		var blob = inv.myblob = new GameObject("Buddy");
-		blob.tag = "Buddy";
-		blob.SetActive(false);
-		blob.AddComponent<NavMeshAgent>().speed = 10;
-		blob.AddComponent<WanderingAi>().wanderpoints = inv.teleportspawns;
 		Host.Frame();
 		int stock = vm.stock;
 		for (int i = 0; i < stock; i++) Use(1);
@@ -273,13 +253,6 @@ public class PlayerItemTests
 		inv.tapeplayeraudio = tape.AddComponent<AudioSource>();
 		inv.tapeplayersprite = tape.AddComponent<SpriteRenderer>();
 		inv.tapeplayerclosed = new Sprite();
-		inv.freezeray = Shot("Freeze", 20);
-		var smoke = Prop("Smoke", 0, 0);
-		var cloud = Prop("Cloud", 0, 0, "Untagged", true);
-		cloud.transform.SetParent(smoke.transform);
-		cloud.AddComponent<SmokeScript>().parent = smoke;
-		inv.smoke = smoke.GetComponent<BoxCollider>();
-		Host.MakePrefab(smoke);
 		Host.Frame();
 		gc.MakeHaiMad();
 		Use(5);

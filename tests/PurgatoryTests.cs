@@ -46,30 +46,17 @@ public class PurgatoryTests
 		Host.Run(0.2f);
 	}
 
-	// J26: the story school with James and Delete beside the start, the glitched item and its scare ahead
+	// J26: the story school (it holds the glitched item and its scare ahead) with James and Delete beside the start
 	static GameController School()
 	{
 		PlayerPrefs.SetInt("subtitles", 1);
 		gc = SchoolScene.Build();
-		Color32[] colors = { gc.charactercolors[0], gc.charactercolors[1] };
 		GameObject intro = Trig("TestNpc", null, -20, 0, 4);
 		DeleteIntroductionScript di = intro.AddComponent<DeleteIntroductionScript>();
 		di.myaudo = Audio(intro, 84);
 		di.o = intro.transform;
 		di.gc = gc;
-		di.colors = colors;
-		GameObject scare = Obj("Scare", null, 0, 6, false);
-		TestNpcEncounter2 r = scare.AddComponent<TestNpcEncounter2>();
-		r.sprite = Obj("TestNpc", scare);
-		r.deletesprite = Obj("Delete", scare, 0, 0, false);
-		r.audioo = Audio(scare, 22.7f);
-		GlitchedItem g = (gc.glitcheditem = Trig("glitcheditem", null, 0, 4, 2, false)).AddComponent<GlitchedItem>();
-		g.player = gc.playerpos;
-		g.scareo = scare;
-		g.r = r;
-		g.gc = gc;
-		g.colors = colors;
-		g.characters = gc.Characters;
+		di.colors = new[] { gc.charactercolors[0], gc.charactercolors[1] };
 		return gc;
 	}
 
@@ -123,8 +110,7 @@ public class PurgatoryTests
 		d.multipliersheet = d2.multipliersheet = Enumerable.Range(0, 12).Select(i => new Sprite()).ToArray();
 		d.healthbars = Objs(3, d.bossui);
 		d.cambop = d2.cambop = gc.bpm;
-		d.playerlight = d2.playerlight = player.AddComponent<Light>();
-		d.playerlight.enabled = false;
+		d.playerlight = d2.playerlight = gc.GetComponent<BaldiCreatureSpawner>().playerlight;
 		d.items = Obj("Items");
 		d.barriers = d2.barriers = Obj("Barriers", null, 0, 0, false);
 		d.haiclone = Obj("HaiClone", null, 0, 0, false); // the scene's placeholder until page 8 spawns the copy
@@ -237,7 +223,6 @@ public class PurgatoryTests
 		Host.Click(0);
 		Host.Frame();
 		TestNpcEncounter2 r = Object.FindObjectOfType<TestNpcEncounter2>();
-		r.audioo.Play(); // plays on awake with the scare
 		Host.Run(0.1f);
 		Assert.Contains("Okay nice you got the thing.", Sub());
 		Assert.False(gc.Characters.activeSelf || gc.canpause);

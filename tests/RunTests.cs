@@ -47,12 +47,6 @@ public class RunTests
 		Host.Reset();
 		GameController gc = School();
 		PlayerPrefs.SetInt(key, 1);
-		gc.nerfeditems = new GameObject[3]; // not in the school yet: hard mode's nerfed items (J12), the Trial's waves (J29)
-		BaldiCreatureSpawner trial = gc.gameObject.AddComponent<BaldiCreatureSpawner>();
-		trial.enabled = false;
-		trial.gc = gc;
-		trial.sm = gc.sm;
-		trial.thingy = gc.audioplayer;
 		Host.Run(0.6f);
 		Assert.Equal(mode, gc.modetext.text);
 		Assert.Empty(Host.exceptions);
