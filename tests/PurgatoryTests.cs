@@ -404,6 +404,7 @@ public class PurgatoryTests
 		Assert.Equal(2, PlayerPrefs.GetInt("purgatorymode"));
 		Assert.Equal(0, gc.inv.item[1]);
 		Assert.Equal(1, PlayerPrefs.GetInt("achievement12"));
+		Assert.Equal("Deleted", gc.ac.popuptext.text);
 		Assert.Equal("Congratulations.", gc.memetext.text);
 		Assert.True(d2.ui.activeSelf && d2.otherrooms.activeSelf);
 		Assert.Empty(Host.exceptions);
