@@ -109,7 +109,7 @@ namespace UnityEngine
 			pendingClicks.Clear();
 
 			Sweep();
-			foreach (MonoBehaviour b in Behaviours())
+			foreach (MonoBehaviour b in Behaviours<MonoBehaviour>())
 				if (b.live && !b.started) { b.started = true; Call(b, "Start"); }
 			if (Time.timeScale > 0) Each("FixedUpdate");
 			foreach (GameObject g in new List<GameObject>(scene))
@@ -139,14 +139,14 @@ namespace UnityEngine
 
 		static void Each(string method)
 		{
-			foreach (MonoBehaviour b in Behaviours()) if (b.live && b.started) Call(b, method);
+			foreach (MonoBehaviour b in Behaviours<MonoBehaviour>()) if (b.live && b.started) Call(b, method);
 		}
 
-		static List<MonoBehaviour> Behaviours()
+		static List<T> Behaviours<T>() where T : Behaviour
 		{
-			List<MonoBehaviour> list = new List<MonoBehaviour>();
+			List<T> list = new List<T>();
 			foreach (GameObject g in scene)
-				foreach (Component c in g.components) if (c is MonoBehaviour b) list.Add(b);
+				foreach (Component c in g.components) if (c is T b) list.Add(b);
 			return list;
 		}
 
@@ -198,19 +198,17 @@ namespace UnityEngine
 		// An audio source set to play on awake starts there too.
 		static void Sweep()
 		{
-			foreach (GameObject g in scene.ToArray())
-				foreach (Component c in g.components.ToArray())
+			foreach (Behaviour b in Behaviours<Behaviour>())
+			{
+				bool live = b.live;
+				if (live && !b.wasLive)
 				{
-					if (!(c is Behaviour b)) continue;
-					bool live = b.live;
-					if (live && !b.wasLive)
-					{
-						b.wasLive = true;
-						if (b is MonoBehaviour m) Call(m, "OnEnable");
-						else if (b is AudioSource a && a.playOnAwake) a.Play();
-					}
-					else if (!live) b.wasLive = false;
+					b.wasLive = true;
+					if (b is MonoBehaviour m) Call(m, "OnEnable");
+					else if (b is AudioSource a && a.playOnAwake) a.Play();
 				}
+				else if (!live) b.wasLive = false;
+			}
 		}
 
 		internal static IEnumerable<Object> Found(Type type)
