@@ -342,7 +342,7 @@ public static class SchoolScene
 		WinScript win = wino.AddComponent<WinScript>();
 		win.gc = gc;
 		win.ac = ac;
-		Material normalsky = win.normalsky = new Material();
+		win.normalsky = new Material();
 		win.haitlak = Audio(wino);
 		win.postcompletionline = Clip("youwin", 1.4f);
 		win.hai = Obj("WinHai", null, 8, 210, false);
@@ -351,8 +351,7 @@ public static class SchoolScene
 		win.giveachievements = true;
 
 		// Bombler on rollerskates: out after the first exit in a slippery run, and in the laps
-		NavMeshAgent rollerskates = Npc("RollerSkatesBombler", null, 0, 200, 30);
-		gc.rollerskatesbombler = rollerskates.gameObject;
+		gc.rollerskatesbombler = Npc("RollerSkatesBombler", null, 0, 200, 30).gameObject;
 		gc.rollerskatesbombler.SetActive(false);
 		RollerSkatesBomblerAi rs = gc.rollerskatesbombler.AddComponent<RollerSkatesBomblerAi>();
 		rs.explode = Audio(gc.rollerskatesbombler, Clip("boom", 2));
@@ -480,7 +479,7 @@ public static class SchoolScene
 		d.ps = ps;
 		d.playercamera = cam;
 		d.bg = gc.debugmenuobj.AddComponent<Image>();
-		d.skyboxes = new Material[] { new Material(), normalsky };
+		d.skyboxes = new Material[] { new Material(), win.normalsky };
 		d.item = gc.debugmenuobj.AddComponent<TMP_InputField>();
 		d.infitemstoggle = Obj("InfiniteItems", gc.debugmenuobj).AddComponent<Toggle>();
 		d.konangry = Obj("KonAngry", gc.debugmenuobj).AddComponent<Toggle>();
