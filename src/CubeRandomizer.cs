@@ -180,7 +180,7 @@ public class CubeRandomizer : MonoBehaviour
                 }
                 else if (rng3 == 1)
                 {
-                    purply.anger += Random.Range(-1, 1);
+                    purply.anger += Random.Range(-1f, 1f);
                     randomtext.text = "Purply's anger changed by a random amount.";
                 }
             }
@@ -194,7 +194,7 @@ public class CubeRandomizer : MonoBehaviour
                 int toSpawn = Random.Range(5, 15);
                 for (int i = 0; i < toSpawn; i++)
                 {
-                    Instantiate(projectiles[Random.Range(0,projectiles.Length - 1)], new Vector3(Random.Range(-310, 260), 3, Random.Range(-150, 570)), Quaternion.Euler(0, Random.Range(-360, 360), 0));
+                    Instantiate(projectiles[Random.Range(0,projectiles.Length)], new Vector3(Random.Range(-310, 260), 3, Random.Range(-150, 570)), Quaternion.Euler(0, Random.Range(-360, 360), 0));
                 }
             }
             else if (rng2 == 1)

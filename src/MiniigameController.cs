@@ -76,24 +76,24 @@ public class MiniigameController : MonoBehaviour
                     }
                 }
             }
+        }
 
-            if (charactersleft > 0)
+        if (charactersleft > 0)
+        {
+            charactersleft--;
+            GameObject mychar = Instantiate(findbladlo, new Vector3(Random.Range(-445f, -155f), 0, Random.Range(150f, 440f)), Quaternion.Euler(0, 0, 0));
+            mychar.SetActive(true);
+
+            int spawnbladlo = Random.Range(0,10);
+            if (spawnbladlo == 0 && bladloselected == false)
             {
-                charactersleft--;
-                GameObject mychar = Instantiate(findbladlo, new Vector3(Random.Range(-445f, -155f), 0, Random.Range(150f, 440f)), Quaternion.Euler(0, 0, 0));
-                mychar.SetActive(true);
-
-                int spawnbladlo = Random.Range(0,10);
-                if (spawnbladlo == 0 && bladloselected == false)
-                {
-                    bladloselected = true;
-                    mychar.GetComponent<FindbladloCharacter>().Becomebladlo();
-                }
-                if (charactersleft == 1 && bladloselected == false)
-                {
-                    bladloselected = true;
-                    mychar.GetComponent<FindbladloCharacter>().Becomebladlo();
-                }
+                bladloselected = true;
+                mychar.GetComponent<FindbladloCharacter>().Becomebladlo();
+            }
+            if (charactersleft == 1 && bladloselected == false)
+            {
+                bladloselected = true;
+                mychar.GetComponent<FindbladloCharacter>().Becomebladlo();
             }
         }
 
@@ -179,6 +179,7 @@ public class MiniigameController : MonoBehaviour
         }
         if (fungame == 3)
         {
+            charactersleft = 0;
             FindbladloCharacter[] bruh = Object.FindObjectsOfType<FindbladloCharacter>();
             foreach (FindbladloCharacter s in bruh)
             {

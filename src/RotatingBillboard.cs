@@ -18,7 +18,7 @@ public class RotatingBillboard : MonoBehaviour
         {
             render.sprite = sprites[0];
         }
-        else if(angle >= -22.6f && angle < 67.5f)
+        else if(angle >= 22.6f && angle < 67.5f)
         {
             render.sprite = sprites[1];
         }
@@ -34,7 +34,7 @@ public class RotatingBillboard : MonoBehaviour
         {
             render.sprite = sprites[4];
         }
-        else if (angle >= -157.4f && angle < -112.5f)
+        else if (angle >= -157.5f && angle < -112.5f)
         {
             render.sprite = sprites[5];
         }

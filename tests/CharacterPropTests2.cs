@@ -199,16 +199,16 @@ public class CharacterPropTests2
 		swd.collision = Box(door, false);
 		Host.Frame();
 		door.SetActive(true);
-		Host.Seed(5); // his roll: 1 of 0..2
+		Host.Seed(5); // his rolls: 1 of 0..2, then his last line
 		Host.Frame();
 		Assert.Contains("*Fiddling*", gc.sm.subtitletext.text);
 		Host.Run(2.9f);
 		Assert.False(david.audioplayer.isPlaying);
 		Host.Run(0.2f);
-		Assert.Equal(david.locklines[0], david.audioplayer.clip);
+		Assert.Equal(david.locklines[1], david.audioplayer.clip);
 		Assert.True(david.audioplayer.isPlaying);
 		Assert.Contains(david.locked, david.audioplayer.oneShots);
-		Assert.Contains("Locked!", gc.sm.subtitletext.text);
+		Assert.Contains("Hehe, no way through.", gc.sm.subtitletext.text);
 		Assert.Empty(Host.exceptions);
 	}
 
@@ -263,7 +263,7 @@ public class CharacterPropTests2
 		Host.Click(0);
 		Host.Frame();
 		Assert.Equal(d.frontclosed, d.front.material);
-		Npc<WanderingAi>("Npc", 20, 1, 10).wanderpoints = new[] { Obj("Point", -5).transform, null };
+		Npc<WanderingAi>("Npc", 20, 1, 10).wanderpoints = new[] { Obj("Point", -5).transform };
 		Host.Run(1.5f);
 		Assert.Equal(d.frontopen, d.front.material);
 		Assert.False(d.collision.enabled);
@@ -273,7 +273,7 @@ public class CharacterPropTests2
 	}
 
 	[Fact]
-	public void WanderingNpcGoesFromPointToPointButNeverTheLast()
+	public void WanderingNpcGoesFromPointToPointTheLastToo()
 	{
 		Host.Reset();
 		var gc = School();
@@ -286,8 +286,7 @@ public class CharacterPropTests2
 			Host.Run(1);
 			visits[System.Array.FindIndex(points, t => t.position == agent.destination)]++;
 		}
-		Assert.DoesNotContain(0, visits[..4]);
-		Assert.Equal(0, visits[4]);
+		Assert.DoesNotContain(0, visits);
 		Assert.Empty(Host.exceptions);
 	}
 
@@ -295,11 +294,9 @@ public class CharacterPropTests2
 	{
 		var b = Obj("Blockage", 6).AddComponent<Blockage>();
 		Box(b.gameObject, true);
-		var block = Obj("Block", 12, b.gameObject);
-		b.blocks = new[] { block.AddComponent<Animator>(), block.AddComponent<Animator>() };
-		Box(block, false);
-		block.SetActive(false);
-		b.collision = new[] { block, block };
+		b.collision = new[] { Obj("Block", 12, b.gameObject), Obj("Block", 12, b.gameObject) };
+		foreach (var block in b.collision) { Box(block, false); block.SetActive(false); }
+		b.blocks = new[] { b.collision[0].AddComponent<Animator>(), b.collision[1].AddComponent<Animator>() };
 		b.audioplayer = b.gameObject.AddComponent<AudioSource>();
 		b.flute = new[] { new AudioClip("up", 1), new AudioClip("down", 1) };
 		return b;
@@ -318,16 +315,16 @@ public class CharacterPropTests2
 		Host.Reset();
 		gc = School();
 		b = Blockage();
-		Host.Seed(1); // a roll of 0: the block
+		Host.Seed(1); // a roll of 0: a block, the last
 		Host.SetAxis("Forward", 1);
 		Host.Run(1.5f);
 		Assert.InRange(gc.playerpos.position.z, 10, 10.5f);
-		Assert.Equal(new[] { "slideup" }, b.blocks[0].triggers);
-		Assert.True(b.collision[0].activeSelf);
+		Assert.Equal(new[] { "slideup" }, b.blocks[1].triggers);
+		Assert.True(b.collision[1].activeSelf);
 		Assert.Equal("up", b.audioplayer.clip.name);
 		Host.Run(1.5f);
-		Assert.Equal("slidedown", b.blocks[0].triggers[1]);
-		Assert.False(b.collision[0].activeSelf);
+		Assert.Equal("slidedown", b.blocks[1].triggers[1]);
+		Assert.False(b.collision[1].activeSelf);
 		Assert.Equal("down", b.audioplayer.clip.name);
 		Assert.True(gc.playerpos.position.z > 14);
 		Assert.Empty(Host.exceptions);

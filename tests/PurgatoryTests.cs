@@ -395,6 +395,7 @@ public class PurgatoryTests
 		Host.Run(2);
 		gc.inv.item[1] = 3;
 		d2.health = 3;
+		d2.agent.speed = 0; // he stands for the throws
 		Throw(d2);
 		Throw(d2);
 		Assert.True(d2.finalhit);

@@ -54,7 +54,6 @@ public class ClockoAi : MonoBehaviour
 
         if (killedplayer)
         {
-            audioplayer.PlayOneShot(jumpscaresound);
                 if (deathdelay > 0)
                 {
                     deathdelay -= 1 * Time.deltaTime;
@@ -95,13 +94,17 @@ public class ClockoAi : MonoBehaviour
                 frozensprite.SetActive(false);
                 normalsprite.SetActive(true);
                 agent.speed = 40;
+                if (gc.speedy)
+                {
+                    agent.speed = 80;
+                }
             }
         }
     }
     void Wander()
     {
         wanderdelay = 1;
-        agent.SetDestination(wanderpoints[Random.Range(0,wanderpoints.Length-1)].position);
+        agent.SetDestination(wanderpoints[Random.Range(0,wanderpoints.Length)].position);
     }
     void FixedUpdate()
     {
@@ -120,6 +123,7 @@ public class ClockoAi : MonoBehaviour
             gc.canpause = false;
             agent.speed = 0;
             killedplayer = true;
+            audioplayer.PlayOneShot(jumpscaresound);
             playercam.enabled = false;
             jumpscarecam.SetActive(true);
             ui.SetActive(false);

@@ -44,7 +44,7 @@ public class DavidAi : MonoBehaviour
             locking = false;
             agent.speed = currentspeed;
             Wander();
-            int h = Random.Range(0,locklines.Length-1);
+            int h = Random.Range(0,locklines.Length);
             audioplayer.clip = locklines[h];
             audioplayer.Play();
             audioplayer.PlayOneShot(locked);
@@ -66,7 +66,7 @@ public class DavidAi : MonoBehaviour
     }
     void Wander()
     {
-        wanderpointid = Mathf.RoundToInt(Random.Range(0,wanderpoints.Length-1));
+        wanderpointid = Mathf.RoundToInt(Random.Range(0,wanderpoints.Length));
         agent.SetDestination(wanderpoints[wanderpointid].position);
     }
 

@@ -279,7 +279,10 @@ public class DeleteAi : MonoBehaviour
             Chase();
             chase = true;
             chaselight.intensity = 10;
-            chaseaudio.Play();
+            if (chaseaudio.isPlaying == false)
+            {
+                chaseaudio.Play();
+            }
         }
         else if (gc.timeout == true & bosschase == true & bossfight == true)
         {
@@ -383,7 +386,10 @@ public class DeleteAi : MonoBehaviour
                     chasedelay = Random.Range(15f, 25f);
                     chase = true;
                     chaselight.intensity = 10;
-                    chaseaudio.Play();
+                    if (chaseaudio.isPlaying == false)
+                    {
+                        chaseaudio.Play();
+                    }
                 }
             }
         }
@@ -401,7 +407,10 @@ public class DeleteAi : MonoBehaviour
                     chasedelay = Random.Range(5f, 15f);
                     chase = true;
                     chaselight.intensity = 10;
-                    chaseaudio.Play();
+                    if (chaseaudio.isPlaying == false)
+                    {
+                        chaseaudio.Play();
+                    }
                 }
             }
         }
@@ -435,7 +444,7 @@ public class DeleteAi : MonoBehaviour
     {
         if (heardplayer == false & bossfight == false)
         {
-            wanderpointid = Mathf.RoundToInt(Random.Range(0, wanderpoints.Length - 1));
+            wanderpointid = Mathf.RoundToInt(Random.Range(0, wanderpoints.Length));
             agent.SetDestination(wanderpoints[wanderpointid].position);
         }
     }
@@ -602,7 +611,7 @@ public class DeleteAi : MonoBehaviour
             player.slowSpeed = speed;
             delay = 1f;
             agent.speed = 0;
-            int random = Random.Range(0, hitsounds.Length-1);
+            int random = Random.Range(0, hitsounds.Length);
             YIPPIE();
             audioplayer.clip = hitsounds[random];
             audioplayer.Play();

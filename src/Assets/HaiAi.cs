@@ -124,7 +124,6 @@ public class HaiAi : MonoBehaviour
 
         if (killedplayer)
         {
-            gc.audioplayer.PlayOneShot(jumpscares[jumpscaresound]);
                 if (deathdelay > 0)
                 {
                     deathdelay -= 1 * Time.deltaTime;
@@ -234,7 +233,7 @@ public class HaiAi : MonoBehaviour
         wanderdelay--;
         if (wanderdelay <= 0)
         {
-            targetwanderpoint = wanderpoints[Random.Range(0,wanderpoints.Length-1)];
+            targetwanderpoint = wanderpoints[Random.Range(0,wanderpoints.Length)];
             wanderdelay = Random.Range(20,50);
             agent.SetDestination(targetwanderpoint.position);
         }
@@ -278,6 +277,7 @@ public class HaiAi : MonoBehaviour
             speed = 0;
             agent.speed = 0;
             killedplayer = true;
+            gc.audioplayer.PlayOneShot(jumpscares[jumpscaresound]);
             playercam.enabled = false;
             jumpscarecam.SetActive(true);
             ui.SetActive(false);

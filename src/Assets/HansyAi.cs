@@ -126,7 +126,7 @@ public class HansyAi : MonoBehaviour
 
     void Wander()
     {
-        wanderpointid = Mathf.RoundToInt(Random.Range(0,wanderpoints.Length-1));
+        wanderpointid = Mathf.RoundToInt(Random.Range(0,wanderpoints.Length));
         agent.SetDestination(wanderpoints[wanderpointid].position);
     }
 

@@ -216,7 +216,7 @@ public class HioBossAi : MonoBehaviour
 
             anim.SetTrigger("hit");
 
-            int hitsound = Random.Range(0, hitsounds.Length-1);
+            int hitsound = Random.Range(0, hitsounds.Length);
 
             audioplayer.PlayOneShot(hitsounds[hitsound]);
             gc.sm.Add3DSubtitle(hitsoundtext[hitsound], hitsounds[hitsound].length, hitsoundcolor[hitsound], transform);
@@ -235,7 +235,7 @@ public class HioBossAi : MonoBehaviour
 
             anim.SetTrigger("hit");
 
-            int hitsound = Random.Range(0, hitsounds.Length-1);
+            int hitsound = Random.Range(0, hitsounds.Length);
 
             audioplayer.PlayOneShot(hitsounds[hitsound]);
             gc.sm.Add3DSubtitle(hitsoundtext[hitsound], hitsounds[hitsound].length, hitsoundcolor[hitsound], transform);

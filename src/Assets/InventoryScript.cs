@@ -148,6 +148,7 @@ public class InventoryScript : MonoBehaviour
             rulebreak[0] = false;
             rulebreak[1] = false;
             rulebreak[2] = false;
+            rulebreak[5] = false;
             evil = false;
         }
 
@@ -173,7 +174,7 @@ public class InventoryScript : MonoBehaviour
 
             cc.enabled = false;
 
-            int spawn = Random.Range(0, teleportspawns.Length-1);
+            int spawn = Random.Range(0, teleportspawns.Length);
 
             if (!playerscript.immovable)
             {
@@ -609,5 +610,6 @@ public class InventoryScript : MonoBehaviour
     {
         rulebreakdelay = guilttime;
         rulebreak[ruletobebroken] = true;
+        evil = true;
     }
 }

@@ -193,7 +193,7 @@ public class KonAi : MonoBehaviour
     }
     void Wander()
     {
-        wanderpointid = Mathf.RoundToInt(Random.Range(0,wanderpoints.Length-1));
+        wanderpointid = Mathf.RoundToInt(Random.Range(0,wanderpoints.Length));
         agent.SetDestination(wanderpoints[wanderpointid].position);
     }
     void Chase()

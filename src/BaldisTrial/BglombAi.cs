@@ -32,7 +32,7 @@ public class BglombAi : MonoBehaviour
 
 	void Wander()
 	{
-		wanderpointid = Mathf.RoundToInt(Random.Range(0, wanderpoints.Length - 1));
+		wanderpointid = Mathf.RoundToInt(Random.Range(0, wanderpoints.Length));
 		agent.SetDestination(wanderpoints[wanderpointid].position);
 	}
 }

@@ -229,14 +229,6 @@ public class GameController : MonoBehaviour
 			}
 		}
 
-		if (PlayerPrefs.HasKey("spawnglitcheditem") & hardmode == false & debughellmode == false & hiomode == false & endless == false & tutorial == false)
-		{
-			if (PlayerPrefs.GetInt("spawnglitcheditem") == 1)
-			{
-				glitcheditem.SetActive(true);
-			}
-		}
-
 		if (PlayerPrefs.HasKey("HardMode"))
 		{
 			if (PlayerPrefs.GetInt("HardMode") == 1)
@@ -257,6 +249,14 @@ public class GameController : MonoBehaviour
 				inv.sodasplash = nerfeditems[0];
 				inv.rockthrow = nerfeditems[1];
 				inv.freezeray = nerfeditems[2];
+			}
+		}
+
+		if (PlayerPrefs.HasKey("spawnglitcheditem") & hardmode == false & debughellmode == false & hiomode == false & endless == false & tutorial == false)
+		{
+			if (PlayerPrefs.GetInt("spawnglitcheditem") == 1)
+			{
+				glitcheditem.SetActive(true);
 			}
 		}
 
@@ -773,6 +773,7 @@ public class GameController : MonoBehaviour
 			RenderSettings.ambientLight = new Color32(255, 255, 255, 0);
 			RenderSettings.fogColor = new Color32(132, 132, 132, 255);
 			bombler.SetActive(false);
+			rollerskatesbombler.SetActive(false);
 			music[3].Stop();
 		}
 	}

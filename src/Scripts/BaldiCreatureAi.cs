@@ -15,6 +15,7 @@ public class BaldiCreatureAi : MonoBehaviour
     public BaldiCreatureSpawner spawner;
     private float frozendelay;
     private bool frozen;
+    private float unfrozenspeed;
 
     private void Start()
     {
@@ -52,6 +53,7 @@ public class BaldiCreatureAi : MonoBehaviour
         {
             if (frozendelay > 0f)
             {
+                agent.speed = 0;
                 frozendelay -= 1f * Time.deltaTime;
             }
             else if (frozendelay <= 0f)
@@ -59,7 +61,7 @@ public class BaldiCreatureAi : MonoBehaviour
                 frozen = false;
                 normalsprite.SetActive(value: true);
                 frozensprite.SetActive(value: false);
-                agent.speed = 18;
+                agent.speed = unfrozenspeed;
             }
         }
         if(inv.tapeplaying && !inv.gc.ultrahard && !spawner.bosefight)
@@ -84,7 +86,7 @@ public class BaldiCreatureAi : MonoBehaviour
 
     private void Wander()
     {
-        wanderpointid = Mathf.RoundToInt(Random.Range(0, wanderpoints.Length - 1));
+        wanderpointid = Mathf.RoundToInt(Random.Range(0, wanderpoints.Length));
         agent.SetDestination(wanderpoints[wanderpointid].position);
     }
 
@@ -111,6 +113,10 @@ public class BaldiCreatureAi : MonoBehaviour
         }
         if (other.tag == "Freeze")
         {
+            if (!frozen)
+            {
+                unfrozenspeed = agent.speed;
+            }
             agent.speed = 0;
             frozendelay = 15f;
             frozen = true;

@@ -50,7 +50,7 @@ public class CrazyScript : MonoBehaviour
                 }
                 else if (num == prevcolor)
                 {
-                    num++;
+                    num = (num + 1) % length;
                     prevcolor = num;
                     RenderSettings.ambientLight = colors[num];
                 }

@@ -11,7 +11,7 @@ public class PageAi : MonoBehaviour
     private void Start()
     {
         agent = GetComponent<NavMeshAgent>();
-        agent.SetDestination(wanderpoints[Random.Range(0, wanderpoints.Length - 1)].position);
+        agent.SetDestination(wanderpoints[Random.Range(0, wanderpoints.Length)].position);
     }
 
     private void Update()

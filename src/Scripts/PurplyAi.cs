@@ -115,7 +115,7 @@ public class PurplyAi : MonoBehaviour
 
 	private void Wander()
 	{
-		wanderpointid = Mathf.RoundToInt(Random.Range(0, wanderpoints.Length - 1));
+		wanderpointid = Mathf.RoundToInt(Random.Range(0, wanderpoints.Length));
 		agent.SetDestination(wanderpoints[wanderpointid].position);
 	}
 
@@ -163,16 +163,16 @@ public class PurplyAi : MonoBehaviour
 		HansyAi component = characters[4].GetComponent<HansyAi>();
 		component.blocking = false;
 		component.block.SetActive(false);
-		agent.Warp(wanderpoints[Random.Range(0, wanderpoints.Length - 1)].position);
-		characters[0].Warp(wanderpoints[Random.Range(0, wanderpoints.Length - 1)].position);
-		characters[1].Warp(wanderpoints[Random.Range(0, wanderpoints.Length - 1)].position);
-		characters[2].Warp(wanderpoints[Random.Range(0, wanderpoints.Length - 1)].position);
-		characters[3].Warp(wanderpoints[Random.Range(0, wanderpoints.Length - 1)].position);
-		characters[4].Warp(wanderpoints[Random.Range(0, wanderpoints.Length - 1)].position);
-		characters[5].Warp(wanderpoints[Random.Range(0, wanderpoints.Length - 1)].position);
-		characters[6].Warp(wanderpoints[Random.Range(0, wanderpoints.Length - 1)].position);
+		agent.Warp(wanderpoints[Random.Range(0, wanderpoints.Length)].position);
+		characters[0].Warp(wanderpoints[Random.Range(0, wanderpoints.Length)].position);
+		characters[1].Warp(wanderpoints[Random.Range(0, wanderpoints.Length)].position);
+		characters[2].Warp(wanderpoints[Random.Range(0, wanderpoints.Length)].position);
+		characters[3].Warp(wanderpoints[Random.Range(0, wanderpoints.Length)].position);
+		characters[4].Warp(wanderpoints[Random.Range(0, wanderpoints.Length)].position);
+		characters[5].Warp(wanderpoints[Random.Range(0, wanderpoints.Length)].position);
+		characters[6].Warp(wanderpoints[Random.Range(0, wanderpoints.Length)].position);
 		cc.enabled = false;
-		int num = Random.Range(0, wanderpoints.Length - 1);
+		int num = Random.Range(0, wanderpoints.Length);
 		playerpos.position = new Vector3(wanderpoints[num].position.x, 3f, wanderpoints[num].position.z);
 		if (gc.ultrahard)
 		{

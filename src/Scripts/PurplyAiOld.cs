@@ -64,7 +64,7 @@ public class PurplyAiOld : MonoBehaviour
 
     private void Wander()
     {
-        wanderpointid = Mathf.RoundToInt(Random.Range(0, wanderpoints.Length - 1));
+        wanderpointid = Mathf.RoundToInt(Random.Range(0, wanderpoints.Length));
         agent.SetDestination(wanderpoints[wanderpointid].position);
     }
 

@@ -123,7 +123,7 @@ public class SabriAi : MonoBehaviour
 
     private void Wander()
     {
-        wanderpointid = Mathf.RoundToInt(Random.Range(0, wanderpoints.Length - 1));
+        wanderpointid = Mathf.RoundToInt(Random.Range(0, wanderpoints.Length));
         agent.SetDestination(wanderpoints[wanderpointid].position);
     }
 }

@@ -22,7 +22,7 @@ public class WanderingAi : MonoBehaviour
 
     private void Wander()
     {
-        wanderpointid = Mathf.RoundToInt(Random.Range(0, wanderpoints.Length - 1));
+        wanderpointid = Mathf.RoundToInt(Random.Range(0, wanderpoints.Length));
         agent.SetDestination(wanderpoints[wanderpointid].position);
     }
 }

@@ -22,7 +22,7 @@ public class Blockage : MonoBehaviour
             else if(blockwait <= 0 && wait)
             {
                 wait = false;
-                ok = Random.Range(0, blocks.Length - 1);
+                ok = Random.Range(0, blocks.Length);
                 blocks[ok].SetTrigger("slideup");
                 collision[ok].SetActive(true);
                 audioplayer.clip = flute[0];

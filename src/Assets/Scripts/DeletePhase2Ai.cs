@@ -305,8 +305,8 @@ public class DeletePhase2Ai : MonoBehaviour
                 }
                 else if (r == 6) // Laser stars (2343829348 reasons to hide)
                 {
-                    int ur = Random.Range(0, spawnpoints.Count - 1);
-                    Instantiate(laserstar, spawnpoints[ur].position, Quaternion.Euler(spawnpoints[ur].rotation.x, Random.Range(0f, 180f), spawnpoints[ur].rotation.z));                    
+                    int ur = Random.Range(0, spawnpoints.Count);
+                    Instantiate(laserstar, spawnpoints[ur].position, Quaternion.Euler(spawnpoints[ur].eulerAngles.x, Random.Range(0f, 180f), spawnpoints[ur].eulerAngles.z));                    
                 }
                 else if (r == 7) // Projectiles (but they chase)
                 {
@@ -324,7 +324,7 @@ public class DeletePhase2Ai : MonoBehaviour
     void Chaos ()
     {
         glitchesleft--;
-        int r = Random.Range(0, spawnpoints.Count - 1);
+        int r = Random.Range(0, spawnpoints.Count);
         Instantiate(glitchpopup, spawnpoints[r].position, spawnpoints[r].rotation);
         if (glitchesleft > 0 && !finalhit)
         {
@@ -338,8 +338,8 @@ public class DeletePhase2Ai : MonoBehaviour
     void ChaosButWithLasers ()
     {
         glitchesleft--;
-        int r = Random.Range(0, spawnpoints.Count - 1);
-        Instantiate(biglaser, spawnpoints[r].position, Quaternion.Euler(spawnpoints[r].rotation.x, Random.Range(0f, 180f), spawnpoints[r].rotation.z));
+        int r = Random.Range(0, spawnpoints.Count);
+        Instantiate(biglaser, spawnpoints[r].position, Quaternion.Euler(spawnpoints[r].eulerAngles.x, Random.Range(0f, 180f), spawnpoints[r].eulerAngles.z));
         if (glitchesleft > 0 && !finalhit)
         {
             Invoke("ChaosButWithLasers", .6f);
@@ -391,7 +391,7 @@ public class DeletePhase2Ai : MonoBehaviour
             }
             health--;
             anims.SetTrigger("hit");
-            int r = Random.Range(0, hitsounds.Length - 1);
+            int r = Random.Range(0, hitsounds.Length);
             audioplayer.clip = hitsounds[r];
             audioplayer.Play();
             gc.sm.Add3DSubtitle(hitsoundtexts[r], hitsounds[r].length, gc.charactercolors[0], transform);
@@ -501,7 +501,7 @@ public class DeletePhase2Ai : MonoBehaviour
 
     void Wander ()
     {
-        wanderpointid = Mathf.RoundToInt(Random.Range(0, wanderpoints.Length - 1));
+        wanderpointid = Mathf.RoundToInt(Random.Range(0, wanderpoints.Length));
         agent.SetDestination(wanderpoints[wanderpointid].position);
     }
 }

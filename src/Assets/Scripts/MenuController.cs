@@ -220,6 +220,7 @@ public class MenuController : MonoBehaviour
             PlayerPrefs.SetInt("timedmode", 0);
             PlayerPrefs.SetInt("speedy", 0);
             PlayerPrefs.SetInt("ultrahardmode", 0);
+            PlayerPrefs.SetInt("nocrash", 0);
             delaythingy = 0.5f;
             erasing = true;
             return;

@@ -91,17 +91,17 @@ public class WinScreenScript : MonoBehaviour
                 gc.points += 1400;
                 minimizedtime.text = time.ToString() + " seconds (1400 points bonus)";
             }
-            else if (time < 700 && time > 400 && !gc.endless)
+            else if (time < 700 && time >= 400 && !gc.endless)
             {
                 gc.points += 1200;
                 minimizedtime.text = time.ToString() + " seconds (1200 points bonus)";
             }
-            else if (time < 1000 && time > 700 && !gc.endless)
+            else if (time < 1000 && time >= 700 && !gc.endless)
             {
                 gc.points += 800;
                 minimizedtime.text = time.ToString() + " seconds (800 points bonus)";
             }
-            else if (time > 1000 && !gc.endless)
+            else if (time >= 1000 && !gc.endless)
             {
                 minimizedtime.text = time.ToString() + " seconds";
             }

@@ -40,7 +40,8 @@ public class ProjectileSpawner : MonoBehaviour
     }
     private void SpawnObject()
     {
-        GameObject obj = Instantiate(projectile, points[UnityEngine.Random.Range(0, points.Length)].position, points[UnityEngine.Random.Range(0, points.Length)].rotation);
+        int point = UnityEngine.Random.Range(0, points.Length);
+        GameObject obj = Instantiate(projectile, points[point].position, points[point].rotation);
         if (!obj.activeSelf)
         {
             obj.SetActive(true);

@@ -262,6 +262,8 @@ public class QuizScript : MonoBehaviour
                     haitalkiong.Praise(haipraise[r], haiquestion[randomquestion]);
                     gc.sm.Add2DSubtitle(subtitlespraise[r], haipraise[r].length, gc.charactercolors[0]);
                 }
+                gc.correctanswers++;
+                gc.points += 50;
                 question++;
             }
             else if (question == 2 && answerid == randomquestion && gc.memes > 1)

@@ -51,7 +51,7 @@ public class MemePickupScript : MonoBehaviour
         {
             if (Physics.Raycast(Camera.main.ScreenPointToRay(new Vector3(Screen.width / 2, Screen.height / 2, 0)), out hit))
             {
-                if (hit.transform.tag == "Meme" & Vector3.Distance(player.position, transform.position) < 13f)
+                if (hit.transform.tag == "Meme" & hit.transform == transform & Vector3.Distance(player.position, transform.position) < 13f)
                 {
                     gc.CollectMeme();
                     gc.audioplayer.PlayOneShot(collect);
