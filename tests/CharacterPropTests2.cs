@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.AI;
 using Xunit;
@@ -272,21 +273,29 @@ public class CharacterPropTests2
 		Assert.Empty(Host.exceptions);
 	}
 
+	// a wandering npc, Clock'o, Troom while she cleans, David and the old Purply, with the player out of their sight
 	[Fact]
-	public void WanderingNpcGoesFromPointToPointTheLastToo()
+	public void WanderersGoFromPointToPointTheLastToo()
 	{
 		Host.Reset();
 		var gc = School();
+		gc.playerpos.gameObject.layer = 2;
+		gc.clocko.SetActive(true);
+		gc.sabri.transform.SetParent(null);
+		gc.david.transform.SetParent(null);
 		var w = Npc<WanderingAi>("Buddy", 0, 1, 40);
 		var points = w.wanderpoints = gc.inv.teleportspawns;
-		var agent = w.GetComponent<NavMeshAgent>();
-		var visits = new int[5];
-		for (int i = 0; i < 60; i++)
+		var agents = new[] { w.GetComponent<NavMeshAgent>(), gc.clocko.GetComponent<NavMeshAgent>(), gc.sabri, gc.david.GetComponent<NavMeshAgent>(), OldPurply(gc).GetComponent<NavMeshAgent>() };
+		Host.Frame();
+		gc.troom.cleaningdelay = 0;
+		var seen = new System.Collections.Generic.HashSet<(int, int)>();
+		for (int i = 0; i < 2900; i++)
 		{
-			Host.Run(1);
-			visits[System.Array.FindIndex(points, t => t.position == agent.destination)]++;
+			Host.Frame();
+			for (int a = 0; a < agents.Length; a++)
+				seen.Add((a, System.Array.FindIndex(points, t => t.position == agents[a].destination)));
 		}
-		Assert.DoesNotContain(0, visits);
+		Assert.All(Enumerable.Range(0, agents.Length), a => Assert.Contains((a, points.Length - 1), seen));
 		Assert.Empty(Host.exceptions);
 	}
 

@@ -58,6 +58,7 @@ public class CharacterTests
 		Assert.Empty(Host.loadedScenes);
 		Host.Run(1.6f);
 		Assert.Equal(new[] { 3 }, Host.loadedScenes);
+		Assert.Single(gc.audioplayer.oneShots, s => System.Array.IndexOf(gc.hai.jumpscares, s) >= 0); // once, not once a frame
 		Assert.Empty(Host.exceptions);
 	}
 

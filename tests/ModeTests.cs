@@ -40,9 +40,34 @@ public class ModeTests
 		Assert.Contains("ring", gc.clock.triggers);
 		Assert.False(gc.happyhai.activeSelf);
 		Assert.True(gc.clocko.activeSelf);
+		var clocko = gc.clocko.GetComponent<ClockoAi>();
 		Host.Run(20);
 		Assert.Equal("Clock'o", PlayerPrefs.GetString("killer"));
 		Assert.Equal(new[] { 3 }, Host.loadedScenes);
+		Assert.Equal(new[] { clocko.jumpscaresound }, clocko.audioplayer.oneShots); // once, not once a frame
+		Assert.Empty(Host.exceptions);
+	}
+
+	[Fact]
+	public void SpeedyClockoThawsAtHisSpeedyPace()
+	{
+		Host.Reset();
+		var gc = School("speedy");
+		gc.clocko.SetActive(true);
+		var clocko = gc.clocko.GetComponent<ClockoAi>();
+		var agent = gc.clocko.GetComponent<UnityEngine.AI.NavMeshAgent>();
+		Host.Frame();
+		Assert.Equal(80, agent.speed);
+		var ice = new GameObject("Ice") { tag = "Freeze" };
+		var box = ice.AddComponent<BoxCollider>();
+		box.isTrigger = true;
+		box.size = new Vector3(20, 10, 20);
+		ice.transform.position = gc.clocko.transform.position;
+		Host.Run(0.1f);
+		Assert.True(clocko.frozen);
+		Object.Destroy(ice);
+		while (clocko.frozen) Host.Frame();
+		Assert.Equal(80, agent.speed);
 		Assert.Empty(Host.exceptions);
 	}
 
