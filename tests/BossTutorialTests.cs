@@ -223,6 +223,28 @@ public class BossTutorialTests
 		Assert.Empty(Host.exceptions);
 	}
 
+	// a creature frozen as it comes stands still, and thaws at its own pace: speedy's 60, ultra hard's 16
+	[Theory]
+	[InlineData("speedy", 60)]
+	[InlineData("ultrahardmode", 16)]
+	public void AFrozenCreatureStandsUntilItThaws(string key, int speed)
+	{
+		Host.Reset();
+		PlayerPrefs.SetInt(key, 1);
+		Go(Trial(false).gc, 0, 95, 15.1f);
+		var c = Object.FindObjectOfType<BaldiCreatureAi>();
+		var ice = Box("Ice", c.transform.position.x, c.transform.position.z);
+		ice.tag = "Freeze";
+		Host.Frame();
+		Object.Destroy(ice);
+		Vector3 at = c.transform.position;
+		Host.Run(5);
+		Assert.Equal(at, c.transform.position);
+		while (!c.normalsprite.activeSelf) Host.Frame();
+		Assert.Equal(speed, c.GetComponent<NavMeshAgent>().speed, 0); // ultra hard's grew a little as it saw the player
+		Assert.Empty(Host.exceptions);
+	}
+
 	// in the boss waves a touch costs health; at none left the game quits
 	[Fact]
 	public void BossWaveCreaturesHurtThePlayerUntilTheGameQuits()
