@@ -264,6 +264,32 @@ public class CharacterTests
 		Assert.Empty(Host.exceptions);
 	}
 
+	static Horse Horse(GameController gc, Vector3 pos)
+	{
+		Horse horse = Box("Horse", pos, new Vector3(2, 1, 1), false).AddComponent<Horse>();
+		horse.player = gc.playerpos;
+		horse.inv = gc.inv;
+		horse.render = horse.gameObject.AddComponent<SpriteRenderer>();
+		horse.balon = new Sprite();
+		return horse;
+	}
+
+	// unseen by Kon, the horse's guilt runs out in its ten seconds
+	[Fact]
+	public void TheHorsesGuiltRunsOut()
+	{
+		Host.Reset();
+		GameController gc = School();
+		Horse(gc, new Vector3(0, 0, 5));
+		Host.Frame();
+		Host.Click(0);
+		Host.Frame();
+		Assert.True(gc.inv.rulebreak[5]);
+		Host.Run(10.1f);
+		Assert.False(gc.inv.rulebreak[5]);
+		Assert.Empty(Host.exceptions);
+	}
+
 	[Fact]
 	public void TheHorseOrLeavingDetentionGroundsThePlayerAgain()
 	{
@@ -273,11 +299,7 @@ public class CharacterTests
 		DetentionZone zone = Box("DetentionZone", new Vector3(-30, 0, 20), new Vector3(4, 10, 4)).AddComponent<DetentionZone>();
 		zone.kon = kon;
 		zone.inv = gc.inv;
-		Horse horse = Box("Horse", new Vector3(-30, 0, 23), new Vector3(2, 1, 1), false).AddComponent<Horse>();
-		horse.player = gc.playerpos;
-		horse.inv = gc.inv;
-		horse.render = horse.gameObject.AddComponent<SpriteRenderer>();
-		horse.balon = new Sprite();
+		Horse horse = Horse(gc, new Vector3(-30, 0, 23));
 		kon.angry = true;
 		Until(() => kon.barrier.activeSelf, 20);
 		Host.Run(1.8f);

@@ -197,11 +197,15 @@ public class DebugMinigameLookTests
 			Host.Click(0);
 			Host.Frame();
 		}
-		Host.Frame();
+		Host.Run(1); // found before the crowd is all out: no more come
 		Assert.Empty(Object.FindObjectsOfType<FindbladloCharacter>());
 		Assert.Contains("fadeout", mc.wontext.triggers);
 		Assert.True(mc.gates[3].activeSelf);
 		Assert.Equal(Vector3.zero, gc.playerpos.position);
+		mc.Play();
+		Host.Run(6); // a character a frame, past the countdown, with her among them
+		Assert.Equal(280, Object.FindObjectsOfType<FindbladloCharacter>().Length);
+		Assert.Single(Object.FindObjectsOfType<FindbladloCharacter>(), c => c.name == "brimetra");
 		Assert.Empty(Host.exceptions);
 	}
 
@@ -331,7 +335,7 @@ public class DebugMinigameLookTests
 	static CrazyScript Beat()
 	{
 		var c = Add<CrazyScript>("Beat");
-		c.changelightingcolor = true; c.length = 3;
+		c.changelightingcolor = true; c.length = 4;
 		c.plrcam = Add<Camera>("Cam");
 		c.colors = new[] { new Color32(0, 0, 255, 0), new Color32(0, 255, 0, 0), new Color32(255, 255, 0, 0), new Color32(255, 255, 255, 0) };
 		return c;
@@ -371,6 +375,7 @@ public class DebugMinigameLookTests
 		Assert.Contains(a, c.colors);
 		Host.Run(0.4f);
 		Assert.NotEqual(a, (Color32)RenderSettings.ambientLight);
+		Host.Run(10); // a repeat of the last colour wraps to the first
 		Assert.Empty(Host.exceptions);
 	}
 }

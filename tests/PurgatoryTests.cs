@@ -269,11 +269,14 @@ public class PurgatoryTests
 		Host.Frame();
 		Assert.False(gc.glitcheditem.activeSelf); // no key
 		PlayerPrefs.SetInt("spawnglitcheditem", 1);
-		PlayerPrefs.SetInt("EndlessMode", 1);
-		Host.LoadScene(2);
-		Host.Frame();
-		Assert.False(gc.glitcheditem.activeSelf);
-		PlayerPrefs.SetInt("EndlessMode", 0);
+		foreach (string mode in new[] { "EndlessMode", "HardMode" })
+		{
+			PlayerPrefs.SetInt(mode, 1);
+			Host.LoadScene(2);
+			Host.Frame();
+			Assert.False(gc.glitcheditem.activeSelf);
+			PlayerPrefs.SetInt(mode, 0);
+		}
 		Host.LoadScene(2);
 		gc.playerpos.position = new Vector3(13.5f, 0, 4);
 		gc.playerpos.eulerAngles = new Vector3(0, -90, 0);

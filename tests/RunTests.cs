@@ -124,11 +124,14 @@ public class RunTests
 	{
 		Host.Reset();
 		GameController gc = School();
-		Go(gc, 0, 20);
+		GameObject first = GameObject.FindGameObjectsWithTag("Meme").First(p => p.transform.position.z == 30);
+		first.transform.position = new Vector3(4, 0, 60); // beside the second page: within reach too
+		Go(gc, 0, 50);
 		gc.ps.stamina = 10;
 		Host.Click(0);
 		Host.Frame();
 		Assert.Equal("1/4 Pages", gc.memetext.text);
+		Assert.False(first == null); // the page clicked went, not this one
 		Assert.Equal(100, gc.ps.stamina);
 		Assert.Equal(0, Time.timeScale);
 		QuizScript q = Object.FindObjectOfType<QuizScript>();
@@ -137,6 +140,8 @@ public class RunTests
 		Assert.Equal(1, gc.correctanswers);
 		Assert.Same(q.correct, q.results[0].sprite);
 		for (int i = 1; i < 4; i++) Answer(q, true);
+		Assert.Equal(200, gc.points);
+		Assert.Equal(4, gc.correctanswers);
 		Assert.Equal(0, Time.timeScale);
 		Host.Run(3.1f);
 		Assert.Null(Object.FindObjectOfType<QuizScript>());
