@@ -34,6 +34,7 @@ public class PurgatoryTests
 	static AudioClip[] Clips(int n) { return Enumerable.Range(0, n).Select(i => new AudioClip("clip" + i, 2)).ToArray(); }
 	static GameObject[] Objs(int n, GameObject parent) { return Enumerable.Range(0, n).Select(i => Obj("o" + i, parent, 0, 0, false)).ToArray(); }
 	static string Sub() { return gc.sm.subtitletext.text; }
+	static float Played(AudioSource a) { var s = new float[1]; a.GetOutputData(s, 0); return s[0]; }
 	static void Go(float x, float z, float s = 0.1f) { gc.playerpos.position = new Vector3(x, 0, z); Host.Run(s); }
 
 	// the player, 6 m in front of him with a projectile in hand, throws it
@@ -87,7 +88,8 @@ public class PurgatoryTests
 		d.playerpos = d2.player = gc.playerpos;
 		d.ui = Obj("GameUI", hud);
 		d.audioplayer = d.hitsfx = d2.hitsfx = Audio(o);
-		d.chaseaudio = Audio(o, 5);
+		d.chaseaudio = Audio(o);
+		d.chaseaudio.clip = new AudioClip("chase", 5, Enumerable.Range(0, 50).Select(i => i / 50f).ToArray()); // its samples tell how far it has played
 		d.jumpscare = Audio(o, 2);
 		d.wanderlines = Clips(11);
 		d.jumpscarelines = d.spawninglines = Clips(2);
@@ -302,12 +304,27 @@ public class PurgatoryTests
 		PlayerPrefs.SetString("killer", "Hai");
 		Host.Run(1);
 		Assert.Equal(flashlight, d.chase); // 100 m off
+		if (flashlight) { Host.Run(1); Assert.InRange(Played(d.chaseaudio), 0.2f, 1); } // the chase music plays on while he sees the player
 		Assert.Contains(d.agent.destination, d.wanderpoints.Select(w => w.position).Append(Vector3.zero));
 		for (int i = 0; i < 100 && !Host.quit && Host.loadedScenes.Count == 0; i++) Host.Run(0.1f);
 		Assert.True(gc.ps.gameover);
 		Assert.Equal(!flashlight, Host.quit);
 		Assert.Equal(flashlight ? new[] { 3 } : new int[0], Host.loadedScenes);
 		Assert.Equal(flashlight ? "" : "Hai", PlayerPrefs.GetString("killer"));
+		Assert.Empty(Host.exceptions);
+	}
+
+	// in timed mode, the time running out sends him after the player to his chase music
+	[Fact]
+	public void TimeOutSendsHimChasingToMusicThatPlaysOn()
+	{
+		Host.Reset();
+		PlayerPrefs.SetInt("timedmode", 1);
+		Purgatory();
+		for (int i = 0; i < 300 && !gc.timeout; i++) Host.Run(0.1f);
+		Host.Run(1);
+		Assert.True(d.chase);
+		Assert.InRange(Played(d.chaseaudio), 0.1f, 1);
 		Assert.Empty(Host.exceptions);
 	}
 
