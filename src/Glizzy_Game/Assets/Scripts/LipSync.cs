@@ -16,6 +16,7 @@ public class Lipsync : MonoBehaviour
     public float volumeThreshold = 0.1f;
     public bool ignoregamevolume;
     private float gamevolume = 1f;
+    private float timeSinceLastSpriteChange = 0f;
 
     void Start()
     {
@@ -70,7 +71,6 @@ public class Lipsync : MonoBehaviour
         if (audioDevice.isPlaying)
         {
             int spriteIndex = 0;
-            float timeSinceLastSpriteChange = 0f;
 
             float volumeLevel = GetVolumeLevel();
             if (useSprites)
