@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using UnityEngine.AI;
 using Xunit;
@@ -288,14 +287,14 @@ public class CharacterPropTests2
 		var agents = new[] { w.GetComponent<NavMeshAgent>(), gc.clocko.GetComponent<NavMeshAgent>(), gc.sabri, gc.david.GetComponent<NavMeshAgent>(), OldPurply(gc).GetComponent<NavMeshAgent>() };
 		Host.Frame();
 		gc.troom.cleaningdelay = 0;
-		var seen = new System.Collections.Generic.HashSet<(int, int)>();
+		Vector3 last = points[points.Length - 1].position;
+		var reachedlast = new bool[agents.Length];
 		for (int i = 0; i < 2900; i++)
 		{
 			Host.Frame();
-			for (int a = 0; a < agents.Length; a++)
-				seen.Add((a, System.Array.FindIndex(points, t => t.position == agents[a].destination)));
+			for (int a = 0; a < agents.Length; a++) reachedlast[a] |= agents[a].destination == last;
 		}
-		Assert.All(Enumerable.Range(0, agents.Length), a => Assert.Contains((a, points.Length - 1), seen));
+		Assert.DoesNotContain(false, reachedlast);
 		Assert.Empty(Host.exceptions);
 	}
 
