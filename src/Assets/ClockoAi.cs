@@ -76,7 +76,7 @@ public class ClockoAi : MonoBehaviour
                         gc.EndEndless();
                     } else if (gc.tutorial)
                     {
-                        SceneManager.LoadScene(08);
+                        SceneManager.LoadScene(8);
                     }
                 }
         }

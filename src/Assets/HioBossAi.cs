@@ -190,7 +190,7 @@ public class HioBossAi : MonoBehaviour
         if (party)
         {
             audioplayer.PlayOneShot(partyhorn);
-            gc.sm.Add3DSubtitle("*PARTY HORN*", partyhorn.length, new Color32((byte)Random.Range(0,256), (byte)Random.Range(0, 256), (byte)Random.Range(0, 256), (byte)255), transform);
+            gc.sm.Add3DSubtitle("*PARTY HORN*", partyhorn.length, new Color32((byte)Random.Range(0,256), (byte)Random.Range(0, 256), (byte)Random.Range(0, 256), 255), transform);
             confetti.SetActive(true);
         }
 

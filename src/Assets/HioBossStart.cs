@@ -20,7 +20,7 @@ public class HioBossStart : MonoBehaviour
     {
         if (other.name == "Player" && gc.memes == gc.maxmemes && !boss.activeSelf)
         {
-            RenderSettings.ambientLight = new Color32((byte)104, (byte)51, (byte)166, (byte)0);
+            RenderSettings.ambientLight = new Color32(104, 51, 166, 0);
 
             boss.SetActive(true);
 

@@ -580,7 +580,7 @@ public class InventoryScript : MonoBehaviour
         if (party == true)
         {
             audioplayer.PlayOneShot(partypopper);
-            gc.sm.Add2DSubtitle("*PARTY HORN*", partypopper.length, new Color32((byte)Random.Range(0, 256), (byte)Random.Range(0, 256), (byte)Random.Range(0, 256), (byte)255));
+            gc.sm.Add2DSubtitle("*PARTY HORN*", partypopper.length, new Color32((byte)Random.Range(0, 256), (byte)Random.Range(0, 256), (byte)Random.Range(0, 256), 255));
             confetti.SetActive(false);
             confetti.SetActive(true);
 

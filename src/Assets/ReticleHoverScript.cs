@@ -9,7 +9,7 @@ public class ReticleHoverScript : MonoBehaviour
     public GameObject hoversprite;
     void Update()
     {
-        Ray ray = Camera.main.ScreenPointToRay(new Vector3(Screen.width / 2, Screen.height / 2, 00));
+        Ray ray = Camera.main.ScreenPointToRay(new Vector3(Screen.width / 2, Screen.height / 2, 0));
         RaycastHit hit;
         if (Physics.Raycast(ray, out hit) && hit.collider.tag == "Door" && Vector3.Distance(playerpos.position, hit.transform.position) <= 13)
         {

@@ -529,7 +529,7 @@ public class GameController : MonoBehaviour
 			}
 		}
 
-		if (timeout == true & RenderSettings.ambientLight != (Color)new Color32(70, 70, 70, 255))
+		if (timeout == true & RenderSettings.ambientLight != new Color32(70, 70, 70, 255))
 		{
 			RenderSettings.ambientLight = new Color32(70, 70, 70, 255);
 		}

@@ -73,7 +73,7 @@ public class PurplyAiOld : MonoBehaviour
         if (other.name == "Player" && !waiting && !waitingforcollection && !(delay > 0f) && !angry)
         {
             waiting = true;
-            Instantiate(page, transform.position, transform.rotation).SetActive(value: true);
+            Instantiate(page, transform.position, transform.rotation).SetActive(true);
             agent.speed = 0f;
             audioplayer.clip = collect[0];
             audioplayer.Play();

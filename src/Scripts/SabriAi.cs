@@ -43,9 +43,9 @@ public class SabriAi : MonoBehaviour
         {
             Wander();
         }
-        else if (agent.velocity.magnitude <= 1f && !cleaning && base.gameObject.tag == "Sabri")
+        else if (agent.velocity.magnitude <= 1f && !cleaning && gameObject.tag == "Sabri")
         {
-            base.gameObject.tag = "Npc";
+            gameObject.tag = "Npc";
         }
         if (!cleaning)
         {
@@ -54,7 +54,7 @@ public class SabriAi : MonoBehaviour
             {
                 cleantime = Random.Range(60f, 160f);
                 cleaning = true;
-                base.gameObject.tag = "Sabri";
+                gameObject.tag = "Sabri";
             }
         }
         else if (cleaning)
