@@ -9,25 +9,25 @@ public class RandomObjectSpawner : MonoBehaviour
 
     private void OnEnable()
     {
-        foreach (Transform transform in objectsparent)
+        foreach (Transform child in objectsparent)
         {
-            objects.Add(transform);
+            objects.Add(child);
         }
         Randomise();
     }
 
     public void Randomise()
     {
-        foreach (Transform transform in objects)
+        foreach (Transform child in objects)
         {
             int rnd = Random.Range(0, 2);
             if (rnd == 0)
             {
-                transform.gameObject.SetActive(false);
+                child.gameObject.SetActive(false);
             }
             else
             {
-                transform.gameObject.SetActive(true);
+                child.gameObject.SetActive(true);
             }
         }
     }

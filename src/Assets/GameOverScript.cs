@@ -27,8 +27,7 @@ public class GameOverScript : MonoBehaviour
         if (PlayerPrefs.HasKey("killer"))
         {
             //mario
-            string killername = PlayerPrefs.GetString("killer");
-            mario.text = killername;
+            mario.text = PlayerPrefs.GetString("killer");
 
             killedby.text = killedbytexts[Random.Range(0, 24)];
         }

@@ -11,11 +11,11 @@ public class ComputerScript : MonoBehaviour
 
     private void Start()
     {
-        foreach (GameObject gameObject in FindObjectsOfType<GameObject>())
+        foreach (GameObject finder in FindObjectsOfType<GameObject>())
         {
-            if (gameObject.tag == "MainCamera")
+            if (finder.tag == "MainCamera")
             {
-                cam = gameObject.GetComponent<Camera>();
+                cam = finder.GetComponent<Camera>();
             }
         }
     }
@@ -26,13 +26,13 @@ public class ComputerScript : MonoBehaviour
         {
             if (!screen.activeSelf)
             {
-                screen.SetActive(value: true);
+                screen.SetActive(true);
                 render.sprite = computer[1];
                 gc.computerson++;
             }
             else if (screen.activeSelf)
             {
-                screen.SetActive(value: false);
+                screen.SetActive(false);
                 render.sprite = computer[0];
                 gc.computerson--;
             }

@@ -40,8 +40,8 @@ public class BaldiCreatureAi : MonoBehaviour
                 agent.speed = 16;
             }
         }
-        Vector3 normalized = (playerpos.position - transform.position).normalized;
-        if (Physics.Raycast(transform.position + Vector3.up * 2f, normalized, out var hitInfo, float.PositiveInfinity, 769, QueryTriggerInteraction.Ignore) && hitInfo.transform.tag == "Player")
+        Vector3 rayDirection = (playerpos.position - transform.position).normalized;
+        if (Physics.Raycast(transform.position + Vector3.up * 2f, rayDirection, out var hitInfo, float.PositiveInfinity, 769, QueryTriggerInteraction.Ignore) && hitInfo.transform.tag == "Player")
         {
             Chase();
             if (inv.gc.ultrahard)
@@ -59,8 +59,8 @@ public class BaldiCreatureAi : MonoBehaviour
             else if (frozendelay <= 0f)
             {
                 frozen = false;
-                normalsprite.SetActive(value: true);
-                frozensprite.SetActive(value: false);
+                normalsprite.SetActive(true);
+                frozensprite.SetActive(false);
                 agent.speed = unfrozenspeed;
             }
         }
@@ -120,8 +120,8 @@ public class BaldiCreatureAi : MonoBehaviour
             agent.speed = 0;
             frozendelay = 15f;
             frozen = true;
-            normalsprite.SetActive(value: false);
-            frozensprite.SetActive(value: true);
+            normalsprite.SetActive(false);
+            frozensprite.SetActive(true);
         }
         if(other.tag == "ProjectileThrow")
         {

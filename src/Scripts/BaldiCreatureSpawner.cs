@@ -68,17 +68,17 @@ public class BaldiCreatureSpawner : MonoBehaviour
 			{
 				delay = Random.Range(1f, 7f);
 			}
-			GameObject obj = Instantiate(b);
-			obj.transform.position = spawnpoints[Random.Range(0, 8)].position;
-			obj.SetActive(value: true);
+			GameObject creature = Instantiate(b);
+			creature.transform.position = spawnpoints[Random.Range(0, 8)].position;
+			creature.SetActive(true);
 			currentcreatures++;
 		}
 		if (creaturesleft > 0)
 		{
 			creaturesleft--;
-			GameObject obj2 = Instantiate(b);
-			obj2.transform.position = spawnpoints[Random.Range(9, 13)].position;
-			obj2.SetActive(value: true);
+			GameObject creature = Instantiate(b);
+			creature.transform.position = spawnpoints[Random.Range(9, 13)].position;
+			creature.SetActive(true);
 		}
 		if (bosefight && currentcreatures <= 0)
 		{
@@ -92,19 +92,19 @@ public class BaldiCreatureSpawner : MonoBehaviour
 
 	public void StartGoodBoss()
 	{
-		int num = Random.Range(10, 15);
+		int creatures = Random.Range(10, 15);
 		bosefight = true;
 		playerlight.enabled = true;
 		playerlight.range = 40f;
-		stuff[1].SetActive(value: false);
-		stuff[2].SetActive(value: true);
-		stuff[3].SetActive(value: true);
-		stuff[4].SetActive(value: true);
+		stuff[1].SetActive(false);
+		stuff[2].SetActive(true);
+		stuff[3].SetActive(true);
+		stuff[4].SetActive(true);
 		gc.memetext.text = "survive my good bossfight ok";
 		gc.memetext.color = Color.white;
-		RenderSettings.ambientLight = (new Color32(30, 20, 125, byte.MaxValue));
-		creaturesleft = num;
-		currentcreatures += num;
+		RenderSettings.ambientLight = new Color32(30, 20, 125, 255);
+		creaturesleft = creatures;
+		currentcreatures += creatures;
 		thingy.clip = boss;
 		thingy.Play();
         sm.AddChained2DSubtitle(new string[] { "ok so uh i decided to make this even more difficult because its funny uhh", "so uh<br> yeah survive", "you have to- kill all of them by the way you just- tha- that's what you have to do", "you gotta- kill all of them before-", "before they kill YOU!!!" }, new float[] { 3.816f, 4.309f, 3.475f, 2.413f, 2.137f }, 
@@ -118,27 +118,27 @@ public class BaldiCreatureSpawner : MonoBehaviour
         healthbar.value = health;
         if (wave == 1)
         {
-            int num = Random.Range(20, 30);
-            creaturesleft = num;
-            currentcreatures += num;
+            int creatures = Random.Range(20, 30);
+            creaturesleft = creatures;
+            currentcreatures += creatures;
         }
         else if (wave == 2)
         {
-            int num2 = Random.Range(30, 40);
-            creaturesleft = num2;
-            currentcreatures += num2;
+            int creatures = Random.Range(30, 40);
+            creaturesleft = creatures;
+            currentcreatures += creatures;
         }
         else if (wave == 3)
         {
-            int num3 = Random.Range(40, 50);
-            creaturesleft = num3;
-            currentcreatures += num3;
+            int creatures = Random.Range(40, 50);
+            creaturesleft = creatures;
+            currentcreatures += creatures;
         }
         else if (wave == 4)
         {
-            int num4 = Random.Range(50, 60);
-            creaturesleft = num4;
-            currentcreatures += num4;
+            int creatures = Random.Range(50, 60);
+            creaturesleft = creatures;
+            currentcreatures += creatures;
             gc.music[7].clip = wave5;
             gc.music[7].Play();
         }

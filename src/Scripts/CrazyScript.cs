@@ -42,17 +42,17 @@ public class CrazyScript : MonoBehaviour
             delay = beatlength;
             if (changelightingcolor && dothethingornot == 1)
             {
-                int num = Random.Range(0, length);
-                if (num != prevcolor)
+                int color = Random.Range(0, length);
+                if (color != prevcolor)
                 {
-                    prevcolor = num;
-                    RenderSettings.ambientLight = colors[num];
+                    prevcolor = color;
+                    RenderSettings.ambientLight = colors[color];
                 }
-                else if (num == prevcolor)
+                else if (color == prevcolor)
                 {
-                    num = (num + 1) % length;
-                    prevcolor = num;
-                    RenderSettings.ambientLight = colors[num];
+                    color = (color + 1) % length;
+                    prevcolor = color;
+                    RenderSettings.ambientLight = colors[color];
                 }
             }
             if (docamerafovdance)
@@ -78,7 +78,7 @@ public class CrazyScript : MonoBehaviour
             {
                 if (changelightingcolor)
                 {
-                    RenderSettings.ambientLight = (new Color32(255, 0, 0, 0));
+                    RenderSettings.ambientLight = new Color32(255, 0, 0, 0);
                     start = true;
                 }
                 else if (!changelightingcolor)

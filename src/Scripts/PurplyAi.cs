@@ -126,8 +126,8 @@ public class PurplyAi : MonoBehaviour
 
 	private void FixedUpdate()
 	{
-		Vector3 normalized = (playerpos.position - transform.position).normalized;
-		if (Physics.Raycast(transform.position + Vector3.up * 2f, normalized, out var hitInfo, float.PositiveInfinity, 769, QueryTriggerInteraction.Ignore) && hitInfo.transform.tag == "Player" && anger < 5f && spritee.isVisible && Vector3.Distance(playerpos.position, transform.position) < 250f && !frozen && !ps.invisible)
+		Vector3 rayDirection = (playerpos.position - transform.position).normalized;
+		if (Physics.Raycast(transform.position + Vector3.up * 2f, rayDirection, out var hitInfo, float.PositiveInfinity, 769, QueryTriggerInteraction.Ignore) && hitInfo.transform.tag == "Player" && anger < 5f && spritee.isVisible && Vector3.Distance(playerpos.position, transform.position) < 250f && !frozen && !ps.invisible)
 		{
 			if (!hard)
 			{
@@ -160,9 +160,9 @@ public class PurplyAi : MonoBehaviour
 		invincibilitydelay = 5f;
 		ps.invincible = true;
 		iframes = true;
-		HansyAi component = characters[4].GetComponent<HansyAi>();
-		component.blocking = false;
-		component.block.SetActive(false);
+		HansyAi hansy = characters[4].GetComponent<HansyAi>();
+		hansy.blocking = false;
+		hansy.block.SetActive(false);
 		agent.Warp(wanderpoints[Random.Range(0, wanderpoints.Length)].position);
 		characters[0].Warp(wanderpoints[Random.Range(0, wanderpoints.Length)].position);
 		characters[1].Warp(wanderpoints[Random.Range(0, wanderpoints.Length)].position);
@@ -172,8 +172,8 @@ public class PurplyAi : MonoBehaviour
 		characters[5].Warp(wanderpoints[Random.Range(0, wanderpoints.Length)].position);
 		characters[6].Warp(wanderpoints[Random.Range(0, wanderpoints.Length)].position);
 		cc.enabled = false;
-		int num = Random.Range(0, wanderpoints.Length);
-		playerpos.position = new Vector3(wanderpoints[num].position.x, 3f, wanderpoints[num].position.z);
+		int teleportpoint = Random.Range(0, wanderpoints.Length);
+		playerpos.position = new Vector3(wanderpoints[teleportpoint].position.x, 3f, wanderpoints[teleportpoint].position.z);
 		if (gc.ultrahard)
 		{
 			playerpos.position = new Vector3(characters[0].transform.position.x, 3f, characters[0].transform.position.z);

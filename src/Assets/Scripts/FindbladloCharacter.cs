@@ -21,8 +21,7 @@ public class FindbladloCharacter : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        Vector3 velocity = agent.velocity;
-        if (velocity.magnitude < 1)
+        if (agent.velocity.magnitude < 1)
         {
             agent.SetDestination(new Vector3(Random.Range(-445f, -155f), 0f, Random.Range(150f, 440f)));
             if (bladluo)

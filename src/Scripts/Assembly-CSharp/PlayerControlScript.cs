@@ -64,8 +64,8 @@ public class PlayerControlScript : MonoBehaviour
     {
         if (Time.timeScale != 0)
         {
-            float num = Input.GetAxisRaw("Mouse X") * this.mouseSensitivity;
-            transform.Rotate(Vector3.up * num * Time.unscaledDeltaTime);
+            float mousex = Input.GetAxisRaw("Mouse X") * this.mouseSensitivity;
+            transform.Rotate(Vector3.up * mousex * Time.unscaledDeltaTime);
         }
 
         float x = Input.GetAxisRaw("Horizontal");
@@ -169,7 +169,7 @@ public class PlayerControlScript : MonoBehaviour
             if (lightlevel < 0.01f)
                 lightlevel = 0.01f;
 
-            RenderSettings.ambientLight = new Color32((byte)lightlevel, (byte)lightlevel, (byte)lightlevel, (byte)255);
+            RenderSettings.ambientLight = new Color32((byte)lightlevel, (byte)lightlevel, (byte)lightlevel, 255);
         }
         //Look back!
         if (Input.GetKeyDown(KeyCode.Space) && Time.timeScale != 0 && !lookback && !gameover)
@@ -288,8 +288,8 @@ public class PlayerControlScript : MonoBehaviour
     {
         if (PlayerPrefs.HasKey("renderdistance") && syncrenderdistancewithsettings)
         {
-            float num = PlayerPrefs.GetFloat("renderdistance");
-            if (num == 1f)
+            float renderdistance = PlayerPrefs.GetFloat("renderdistance");
+            if (renderdistance == 1f)
             {
                 this.mainCameraCamera.farClipPlane = 70f;
                 RenderSettings.fog = true;
@@ -297,7 +297,7 @@ public class PlayerControlScript : MonoBehaviour
                 RenderSettings.fogStartDistance = 50f;
                 return;
             }
-            if (num == 2f)
+            if (renderdistance == 2f)
             {
                 this.mainCameraCamera.farClipPlane = 150f;
                 RenderSettings.fog = true;
@@ -305,7 +305,7 @@ public class PlayerControlScript : MonoBehaviour
                 RenderSettings.fogStartDistance = 130f;
                 return;
             }
-            if (num == 3f)
+            if (renderdistance == 3f)
             {
                 this.mainCameraCamera.farClipPlane = 200f;
                 RenderSettings.fog = true;
@@ -313,7 +313,7 @@ public class PlayerControlScript : MonoBehaviour
                 RenderSettings.fogStartDistance = 180f;
                 return;
             }
-            if (num == 4f)
+            if (renderdistance == 4f)
             {
                 this.mainCameraCamera.farClipPlane = 400f;
                 RenderSettings.fog = true;
@@ -321,7 +321,7 @@ public class PlayerControlScript : MonoBehaviour
                 RenderSettings.fogStartDistance = 380f;
                 return;
             }
-            if (num == 5f)
+            if (renderdistance == 5f)
             {
                 RenderSettings.fog = false;
                 this.mainCameraCamera.farClipPlane = 2500f;

@@ -25,8 +25,7 @@ public class ProjectileHolder : MonoBehaviour
     }
     private void Throw()
     {
-        GameObject obj = Instantiate(throww, playerpos.position, playercam.rotation);
-        obj.gameObject.GetComponent<ProjectileThrowScript>().Yeah(projectileid);
+        Instantiate(throww, playerpos.position, playercam.rotation).GetComponent<ProjectileThrowScript>().Yeah(projectileid);
         projectileid = 0;
         UpdateProjectileVisual();
     }

@@ -41,10 +41,10 @@ public class ProjectileSpawner : MonoBehaviour
     private void SpawnObject()
     {
         int point = UnityEngine.Random.Range(0, points.Length);
-        GameObject obj = Instantiate(projectile, points[point].position, points[point].rotation);
-        if (!obj.activeSelf)
+        GameObject projectileclone = Instantiate(projectile, points[point].position, points[point].rotation);
+        if (!projectileclone.activeSelf)
         {
-            obj.SetActive(true);
+            projectileclone.SetActive(true);
         }
     }
 }

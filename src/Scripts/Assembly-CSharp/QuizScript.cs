@@ -144,13 +144,11 @@ public class QuizScript : MonoBehaviour
         {
             if (gc.memes < 2)
             {
-                int num = UnityEngine.Random.Range(0, 3);
-                buttons[num].SetId(randomquestion);
+                buttons[UnityEngine.Random.Range(0, 3)].SetId(randomquestion);
             }
             else if ((gc.memes >= 2 && question < 3))
             {
-                int num = UnityEngine.Random.Range(0, 3);
-                buttons[num].SetId(randomquestion);
+                buttons[UnityEngine.Random.Range(0, 3)].SetId(randomquestion);
             }
         }
     }
