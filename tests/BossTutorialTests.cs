@@ -4,7 +4,7 @@ using UnityEngine.AI;
 using UnityEngine.UI;
 using Xunit;
 
-// J28 Hio boss, J29 the Trial, J30 the tutorial: the story school in each mode, plus the objects each one adds.
+// The Hio boss, the Trial and the tutorial: the story school in each mode, plus the objects each one adds.
 public class BossTutorialTests
 {
 	static GameController School() { PlayerPrefs.SetInt("subtitles", 1); return SchoolScene.Build(); }
@@ -127,7 +127,6 @@ public class BossTutorialTests
 		Go(h.gc, 0, 250);
 	}
 
-	// J28
 	[Fact]
 	public void HioWakesAtTheStartTriggerAndThrownHitsBeatHim()
 	{
@@ -177,7 +176,6 @@ public class BossTutorialTests
 		return s;
 	}
 
-	// J29
 	[Fact]
 	public void TheTrialsFourthExitStartsTheWavesAndTheWinUnlocksTheDebugMenu()
 	{
@@ -291,7 +289,6 @@ public class BossTutorialTests
 		return hai;
 	}
 
-	// J30
 	[Fact]
 	public void TutorialHaiSaysEachRoomsLinesOnceAndTheWinCompletesIt()
 	{

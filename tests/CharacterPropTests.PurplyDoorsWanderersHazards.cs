@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.AI;
 using Xunit;
 
-public class CharacterPropTests2
+public partial class CharacterPropTests
 {
 	static GameObject Obj(string name, float z, GameObject parent = null, bool active = true)
 	{

@@ -2,16 +2,8 @@ using UnityEngine;
 using UnityEngine.AI;
 using Xunit;
 
-public class CharacterPropTests
+public partial class CharacterPropTests
 {
-	static GameObject Obj(string name, float z, GameObject parent = null)
-	{
-		var go = new GameObject(name);
-		if (parent != null) go.transform.SetParent(parent.transform);
-		go.transform.position = new Vector3(0, 0, z);
-		return go;
-	}
-
 	static BoxCollider Box(GameObject go, float width, bool trigger)
 	{
 		var b = go.AddComponent<BoxCollider>();

@@ -6,7 +6,7 @@ using UnityEngine.AI;
 using UnityEngine.UI;
 using Xunit;
 
-// J31-J33: the debug menu (the story school holds it), the minigames and the looks; what their scenes hold is built here.
+// The debug menu (the story school holds it), the minigames and the looks; what their scenes hold is built here.
 public class DebugMinigameLookTests
 {
 	static GameObject Go(string n, GameObject parent = null, bool on = true)
@@ -40,7 +40,7 @@ public class DebugMinigameLookTests
 	}
 
 	[Fact]
-	public void J31_TabOpensAndClosesTheDebugMenu()
+	public void TabOpensAndClosesTheDebugMenu()
 	{
 		Host.Reset();
 		var gc = Menu(1).gc;
@@ -170,7 +170,7 @@ public class DebugMinigameLookTests
 	}
 
 	[Fact]
-	public void J32_IconShowsAGameThatCountsDownAndEndsOnBrimetra()
+	public void IconShowsAGameThatCountsDownAndEndsOnBrimetra()
 	{
 		Host.Reset();
 		var gc = SchoolScene.Build();
@@ -238,7 +238,7 @@ public class DebugMinigameLookTests
 	static Sprite Shown(Component c) { return c.GetComponent<SpriteRenderer>().sprite; }
 
 	[Fact]
-	public void J33_VoicesMoveMouthsAndTheTvCutsToHai()
+	public void VoicesMoveMouthsAndTheTvCutsToHai()
 	{
 		Host.Reset();
 		Sprite[] s = Many<Sprite>(5), hat = Many<Sprite>(5);

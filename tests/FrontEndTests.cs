@@ -11,7 +11,7 @@ public class FrontEndTests
 	static AudioSource Audio(float length) { var a = Add<AudioSource>(); a.clip = new AudioClip("clip", length); return a; }
 	static void Int(string key, int v) { PlayerPrefs.SetInt(key, v); }
 
-	// J1: the intro scene
+	// The intro scene
 	static DalteRelIntro Intro()
 	{
 		var d = Add<DalteRelIntro>("Intro");
@@ -88,7 +88,7 @@ public class FrontEndTests
 		Assert.Empty(Host.exceptions);
 	}
 
-	// J2: the main menu's settings
+	// The main menu's settings
 	static MenuController Menu()
 	{
 		var m = Audio(60).gameObject.AddComponent<MenuController>();
@@ -203,7 +203,7 @@ public class FrontEndTests
 		Assert.Empty(Host.exceptions);
 	}
 
-	// J3: mode select and progress.
+	// Mode select and progress.
 	[Fact]
 	public void ModeButtonsAndFunModifiersSaveKeys()
 	{
@@ -320,7 +320,7 @@ public class FrontEndTests
 		Assert.Empty(Host.exceptions);
 	}
 
-	// J4: menu extras.
+	// Menu extras.
 	[Fact]
 	public void MenuMusicLayersAndShuffle()
 	{

@@ -21,9 +21,9 @@ public class HudTests
 
 	static void Press(KeyCode k) { Host.HoldKey(k); Host.Frame(); Host.ReleaseKey(k); }
 
-	// J16: captions run in real time, so the quiz's stopped time doesn't stop them; they hold while the audio is paused
+	// Captions run in real time, so the quiz's stopped time doesn't stop them; they hold while the audio is paused
 	[Fact]
-	public void J16_AnExitSlamHoldsThroughThePauseAndTheQuizIntroRunsInStoppedTime()
+	public void AnExitSlamHoldsThroughThePauseAndTheQuizIntroRunsInStoppedTime()
 	{
 		Host.Reset();
 		var gc = School();
@@ -108,7 +108,7 @@ public class HudTests
 	}
 
 	[Fact]
-	public void J15_SodaUnlocksItsAchievementOnce()
+	public void SodaUnlocksItsAchievementOnce()
 	{
 		Host.Reset();
 		var inv = School().inv;
@@ -125,7 +125,7 @@ public class HudTests
 	}
 
 	[Fact]
-	public void J13_SpeedSnackBarRisesRunsOutAndFreesItsSlot()
+	public void SpeedSnackBarRisesRunsOutAndFreesItsSlot()
 	{
 		Host.Reset();
 		var inv = School().inv;

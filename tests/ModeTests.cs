@@ -4,7 +4,7 @@ using TMPro;
 using UnityEngine;
 using Xunit;
 
-// Jobs J9-J12 in the story school with the mode keys the menu saves; the school holds what the modes bring out.
+// Timed, endless, lap and fun-modifier modes in the story school with the mode keys the menu saves; the school holds what the modes bring out.
 public class ModeTests
 {
 	static GameController School(params string[] keys)

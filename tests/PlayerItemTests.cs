@@ -44,7 +44,7 @@ public class PlayerItemTests
 	static void Use(int id) { inv.item[inv.slotselected] = id; Click(1); }
 
 	[Fact]
-	public void J13_AxesWalkAndTurnShiftSprintsWhileStaminaLastsAndWallsStop()
+	public void AxesWalkAndTurnShiftSprintsWhileStaminaLastsAndWallsStop()
 	{
 		Host.Reset();
 		School();
@@ -150,7 +150,7 @@ public class PlayerItemTests
 	}
 
 	[Fact]
-	public void J14_PickUpARockSelectItsSlotAndThrowItThroughAWindow()
+	public void PickUpARockSelectItsSlotAndThrowItThroughAWindow()
 	{
 		Host.Reset();
 		School();

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 using static SchoolScene;
 
-// The purgatory route (J26) and the Delete boss (J27) in the story school, wired as their scenes hold them.
+// The purgatory route and the Delete boss in the story school, wired as their scenes hold them.
 public class PurgatoryTests
 {
 	static GameController gc;
@@ -47,7 +47,7 @@ public class PurgatoryTests
 		Host.Run(0.2f);
 	}
 
-	// J26: the story school (it holds the glitched item and its scare ahead) with James and Delete beside the start
+	// The story school (it holds the glitched item and its scare ahead) with James and Delete beside the start
 	static GameController School()
 	{
 		PlayerPrefs.SetInt("subtitles", 1);
@@ -61,7 +61,7 @@ public class PurgatoryTests
 		return gc;
 	}
 
-	// J27: the purgatory school (ten pages) with Delete, a boss point and trigger at each exit, the projectiles, phase 2
+	// The purgatory school (ten pages) with Delete, a boss point and trigger at each exit, the projectiles, phase 2
 	// in the cafe, the player's health and the retry scene's start (scene 6 is the same school)
 	static GameController Purgatory()
 	{
@@ -205,7 +205,7 @@ public class PurgatoryTests
 	}
 
 	[Fact]
-	public void J26_JamesAndDeleteThenTheGlitchedItemOpenPurgatory()
+	public void JamesAndDeleteThenTheGlitchedItemOpenPurgatory()
 	{
 		Host.Reset();
 		Host.RegisterScene(2, () => School());
@@ -295,7 +295,7 @@ public class PurgatoryTests
 	[Theory]
 	[InlineData(false, 0)] // he wanders, sees the player near, chases and kills: the game closes
 	[InlineData(true, 1)] // a flashlight shows the player from afar; with "nocrash" the kill is a game over
-	public void J27_DeleteWandersSeesThePlayerChasesAndKills(bool flashlight, int nocrash)
+	public void DeleteWandersSeesThePlayerChasesAndKills(bool flashlight, int nocrash)
 	{
 		Host.Reset();
 		Purgatory();

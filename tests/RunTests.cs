@@ -3,7 +3,7 @@ using TMPro;
 using UnityEngine;
 using Xunit;
 
-// The run in the story school (J5-J8): start and modes, pages and quiz, exits and win, game over, pause.
+// The run in the story school: start and modes, pages and quiz, exits and win, game over, pause.
 public class RunTests
 {
 	static GameController School()
@@ -31,7 +31,6 @@ public class RunTests
 		Host.Frame();
 	}
 
-	// J5
 	[Theory]
 	[InlineData("HellMode", "Regular mode (Modified)")]
 	[InlineData("Slippery", "Regular mode (Modified)")]
@@ -118,7 +117,6 @@ public class RunTests
 		Assert.Empty(Host.exceptions);
 	}
 
-	// J6
 	[Fact]
 	public void ClickingAPageOpensTheQuizAndAPerfectQuizGivesTheBonusItem()
 	{
@@ -198,7 +196,6 @@ public class RunTests
 		Assert.Empty(Host.exceptions);
 	}
 
-	// J7
 	[Fact]
 	public void ExitsSlamShutAndTheWinShowsTheRankedResults()
 	{
@@ -283,7 +280,6 @@ public class RunTests
 		Assert.Empty(Host.exceptions);
 	}
 
-	// J8
 	static void Paused(GameController gc, bool paused)
 	{
 		Assert.Equal(paused ? 0 : 1, Time.timeScale);
