@@ -25,14 +25,6 @@ public partial class CharacterPropTests
 		return go.AddComponent<T>();
 	}
 
-	static BoxCollider Box(GameObject go, bool trigger)
-	{
-		var b = go.AddComponent<BoxCollider>();
-		b.size = new Vector3(10, 10, 1);
-		b.isTrigger = trigger;
-		return b;
-	}
-
 	static GameController School()
 	{
 		PlayerPrefs.SetInt("subtitles", 1);
@@ -94,7 +86,7 @@ public partial class CharacterPropTests
 		p.player = gc.playerpos;
 		p.inv = gc.inv;
 		var page = Obj("Page", 0);
-		Box(page, true).size = new Vector3(2, 10, 1);
+		Box(page, 2, true);
 		page.AddComponent<NavMeshAgent>().speed = 1;
 		var ai = page.AddComponent<PageAi>();
 		ai.purplo = p;
@@ -194,9 +186,9 @@ public partial class CharacterPropTests
 		var door = Obj("SwingDoor", 150, null, false);
 		door.tag = "SwingDoor";
 		door.transform.position = david.transform.position;
-		Box(door, true);
+		Box(door, 10, true);
 		var swd = door.AddComponent<SwingingDoorScript>();
-		swd.collision = Box(door, false);
+		swd.collision = Box(door, 10, false);
 		Host.Frame();
 		door.SetActive(true);
 		Host.Seed(5); // his rolls: 1 of 0..2, then his last line
@@ -217,7 +209,7 @@ public partial class CharacterPropTests
 		var door = Obj("Door", 5);
 		door.tag = "Door";
 		var d = door.AddComponent<DoorScript>();
-		d.collision = Box(door, false);
+		d.collision = Box(door, 10, false);
 		d.front = Obj("Front", 5, door).AddComponent<MeshRenderer>();
 		d.back = Obj("Back", 5, door).AddComponent<MeshRenderer>();
 		d.frontclosed = d.front.material = new Material();
@@ -301,9 +293,9 @@ public partial class CharacterPropTests
 	static Blockage Blockage()
 	{
 		var b = Obj("Blockage", 6).AddComponent<Blockage>();
-		Box(b.gameObject, true);
+		Box(b.gameObject, 10, true);
 		b.collision = new[] { Obj("Block", 12, b.gameObject), Obj("Block", 12, b.gameObject) };
-		foreach (var block in b.collision) { Box(block, false); block.SetActive(false); }
+		foreach (var block in b.collision) { Box(block, 10, false); block.SetActive(false); }
 		b.blocks = new[] { b.collision[0].AddComponent<Animator>(), b.collision[1].AddComponent<Animator>() };
 		b.audioplayer = b.gameObject.AddComponent<AudioSource>();
 		b.flute = new[] { new AudioClip("up", 1), new AudioClip("down", 1) };
@@ -384,7 +376,7 @@ public partial class CharacterPropTests
 		var timed = Obj("Timed", 50).AddComponent<DespawnScript>();
 		timed.delay = 2;
 		var touched = Obj("Glitch", 6);
-		Box(touched, true);
+		Box(touched, 10, true);
 		touched.AddComponent<DestroyOnCollision>();
 		var g = Npc<GlitchMan>("GlitchMan", 40, 1, 20);
 		g.player = gc.playerpos;
